@@ -1,5 +1,6 @@
 using UnityEngine;
 using DLC;
+using Purchases = DLC.Purchases;
 using Facebook.MiniJSON;
 using Game.UI;
 using Game.UI.Trading;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using DLC;
+using Purchases = DLC.Purchases;
 
 using Assets.Scripts.Shared.Engine.UI;
 using Store.Utils;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using DLC;
+using Purchases = DLC.Purchases;
 
 public class RestorePurchasesButtonBehaviour : MonoBehaviour
 {

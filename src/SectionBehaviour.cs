@@ -90,7 +90,7 @@ public class SectionBehaviour : MonoBehaviour {
 
                 // The table needs the new section height, so positions are recalculated after a
                 // short delay and grids are reactivated later.
-                PackageSelectorBuilder.sharedInstance.UpdateSectionsTable(timeBeforeRecalculatePositions: 0.1f, timeBeforeActiveGrids: 0.5f);
+                PackageSelectorBuilder.sharedInstance.UpdateSectionsTable(initDelay: 0.1f, rebuildingDelay: 0.5f);
 			}
 		}
 	}

@@ -152,7 +152,7 @@ namespace Game.UI
 
         private void InitUIManager()
         {
-            _uiManager = gameObject.AddComponent<UIManager>();
+            _uiManager = gameObject.GetComponent<UIManager>();
             _uiManager.Init();
         }
 
