@@ -6,7 +6,6 @@ using Game.UI;
 using Store.Utils;
 using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Statistics;
-using Assets.Scripts.Shared.Utils;
 using SmartLocalization;
 using Assets.Scripts.Shared;
 

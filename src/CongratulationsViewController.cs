@@ -1,14 +1,10 @@
 using UnityEngine;
 using DLC;
 using Purchases = DLC.Purchases;
-using Facebook.MiniJSON;
 using Game.UI;
 using Game.UI.Trading;
-using Assets.Scripts.Shared.Service;
 using SmartLocalization;
 using Assets.Scripts.Shared.Engine.UI;
-using UIExamples;
-using Assets.Scripts.Shared.UnityAdapters;
 using Assets.Scripts.Shared.Statistics;
 using Assets.Scripts.Shared;
 using Game.UI.SocialNetworks;

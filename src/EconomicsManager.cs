@@ -1,4 +1,3 @@
-using Assets.Scripts.Shared.Auth;
 using DLC;
 using Game.UI;
 using Story;

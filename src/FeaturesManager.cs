@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,3 +15,25 @@ public interface IFeature
 }
 
 public delegate void InitFunc();
+
+/// <summary>
+/// The puzzles version this build is and the optional SDK features in use (none here).
+/// </summary>
+public static class FeatureManager
+{
+    public enum AVAILABLE_VERSIONS
+    {
+        NONE,
+        COOL_JIGSAW_PUZZLES,
+        COOL_JIGSAW_PUZZLES_IOS
+    }
+
+    public enum AVAILABLE_SDK
+    {
+        ADMOB
+    }
+
+    public static AVAILABLE_VERSIONS CurrentPuzzlesVersion = AVAILABLE_VERSIONS.COOL_JIGSAW_PUZZLES_IOS;
+
+    public static Dictionary<AVAILABLE_SDK, IFeature> UsedFeature = new Dictionary<AVAILABLE_SDK, IFeature>();
+}

@@ -6,7 +6,6 @@ using Purchases = DLC.Purchases;
 using Assets.Scripts.Shared.Engine.UI;
 using Store.Utils;
 using Assets.Scripts.Shared.Statistics;
-using Facebook.MiniJSON;
 using Game.UI;
 using Game.UI.Trading;
 using Game.UI.SocialNetworks;

@@ -153,6 +153,9 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
             Image.height += (int)(_coeffSize * deltaMagnitudeDiff);
     }
 
+    public bool TextureLoaded() { return _cashedTexture != null; }
+    public bool Visible() { return gameObject.activeInHierarchy; }
+
     public void LocalTextureLoaded(List<UITexture> victims)
     {
         // The loader may call back after the object has been destroyed; Unity's overloaded null

@@ -2,7 +2,6 @@ using Assets.Scripts.Shared;
 using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Statistics;
 using UnityEngine;
-using Assets.Scripts.Shared.Utils;
 
 /// <summary>
 /// Rewrites the label only when the whole-second duration changes, which avoids a text rebuild

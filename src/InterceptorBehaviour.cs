@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DLC;
 using Fabric.Crashlytics;
 using UnityEngine;
-using Coroutine;
 
 /// <summary>
 /// Upsell panel filled with banners or offers plus an optional buy-only button for one item.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DLC;
-using GA_Constants;
 
 /// <summary>
 /// One offer row; its button and action depend on the offer's button text and type.

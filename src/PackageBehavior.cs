@@ -237,6 +237,9 @@ public class PackageBehavior : MonoBehaviour, IHaveTexture
         packageCoverImage.mainTexture = cover.texture;
     }
 
+    bool IHaveTexture.TextureLoaded() { return CashedCoverTexture != null; }
+    public bool Visible() { return gameObject.activeInHierarchy; }
+
     /// <summary>
     /// Called by LocalTextureLoader with the widgets whose texture is ready; it caches the cover
     /// and ribbon textures and places the ribbon.

@@ -1,4 +1,3 @@
-using DLC.AssemblyImageLoading;
 using UnityEngine;
 
 /// <summary>

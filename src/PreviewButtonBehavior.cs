@@ -1,6 +1,5 @@
 using UnityEngine;
 using DLC;
-using GA_Constants;
 
 public class PreviewButtonBehavior : MonoBehaviour
 {

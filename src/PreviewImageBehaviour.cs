@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.WSA;
 using DLC.Downloader;
 using System.IO;
 
@@ -106,6 +105,9 @@ public class PreviewImageBehaviour : MonoBehaviour, IHaveTexture
             _marker.alpha = 0;
         }
     }
+
+    public bool TextureLoaded() { return CashedTexture != null; }
+    public bool Visible() { return gameObject.activeInHierarchy; }
 
     public void LocalTextureLoaded(List<UITexture> victims)
     {

@@ -1,5 +1,4 @@
 using System;
-using Coroutine;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,5 @@
 using DialogBox;
+using Ixveria;
 using DLC;
 using DLC.Purchases;
 using Fabric.Crashlytics;
@@ -112,6 +113,80 @@ public class UIManager : MonoBehaviour
         // Stops a pending PageReopen from running after the object is gone.
         StopAllCoroutines();
     }
+
+    /// <summary>
+    /// Called by GameManager when the menu starts; makes this instance reachable at once, whatever
+    /// order the components wake in.
+    /// </summary>
+    public void Init()
+    {
+        Instance = this;
+        _isAvailable = true;
+    }
+
+    /// <summary>
+    /// Called when the menu scene is left; static calls stop reaching the menu and its pending
+    /// reopen and invokes are dropped.
+    /// </summary>
+    public void Dispose()
+    {
+        _isAvailable = false;
+        StopAllCoroutines();
+        CancelInvoke();
+    }
+
+    #region Loading view
+
+    private static Game.UI.LoadingViewController _loadingViewController;
+    private static UIRoot _loadingViewRoot;
+
+    /// <summary>
+    /// The loading view lives under the scene's UIRoot, outside the navigation stack. A scene load
+    /// destroys it with its root, and the next call makes a new one in the new scene.
+    /// </summary>
+    private static Game.UI.LoadingViewController loadingView
+    {
+        get
+        {
+            if (_loadingViewController == null || _loadingViewRoot == null)
+            {
+                _loadingViewRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
+                _loadingViewController = new Game.UI.LoadingViewController();
+            }
+            return _loadingViewController;
+        }
+    }
+
+    public static void ShowLoadingView()
+    {
+        loadingView.ShowView();
+    }
+
+    /// <summary>
+    /// Shows the loading view while the downloader has tasks; on timeout the view is hidden.
+    /// </summary>
+    public static void ShowLoadingWhileMonoDownloading(float timeout = Constants.LOADING_VIEW_TIME_OUT)
+    {
+        Game.UI.LoadingViewController controller = loadingView;
+        controller.ShowLoadingWhileMonoDownloader(timeout, controller.HideView);
+    }
+
+    public static void StartShowingAsyncOperationProgress(AsyncOperation operation)
+    {
+        loadingView.StartShowingAsyncOperationProgress(operation);
+    }
+
+    /// <summary>
+    /// The update popup stays: its button opens the app's store page.
+    /// </summary>
+    public static void ShowGameObsoletePopUp()
+    {
+        Assets.Scripts.Shared.Engine.UI.NavigationController.PushViewControllerPopUp(new Game.UI.PopUpOKViewViewController(
+            Constants.UPDATE_APP_TITLE, Constants.UPDATE_APP_MESSAGE, () => { Application.OpenURL(Constants.RATE_US_URL); },
+            Constants.UPDATE_APP_BUTTON_OK_LABEL, false));
+    }
+
+    #endregion
 
     void OnApplicationFocus(bool focus)
     {

@@ -6,7 +6,6 @@ using UnityEngine;
 using DLC;
 using Soomla.Store;
 using Assets.Scripts.Shared;
-using Utils;
 
 namespace Game.UI
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using BestHTTP;
 using System;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Shared.AnalyticsIntegration;
 using DLC;
 using UnityEngine;
 using Assets.Scripts.Shared.Engine.UI;

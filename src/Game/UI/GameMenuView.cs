@@ -4,7 +4,6 @@ using Assets.Scripts.Shared.Statistics;
 using Soomla.Store;
 using Store.Utils;
 using UnityEngine;
-using Utils;
 
 
 namespace Game.UI

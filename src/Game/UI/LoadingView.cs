@@ -5,7 +5,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using Utils;
 
 namespace Game.UI
 {

@@ -1,0 +1,12 @@
+namespace DLC
+{
+    public enum PictureStatusState
+    {
+        UNDEFINED,
+        DEFAULT,
+        LOCKED,
+        STARTED,
+        RESTARTED,
+        COMPLETED
+    }
+}

@@ -1,0 +1,8 @@
+namespace DLC
+{
+    public enum StoreSectionContentType
+    {
+        PICTURE_SET,
+        BANNERS_SET
+    }
+}

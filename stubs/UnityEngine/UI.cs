@@ -1,0 +1,7 @@
+// Stands in for UnityEngine.UI.SpriteState.
+namespace UnityEngine.UI;
+
+public struct SpriteState
+{
+    public Sprite pressedSprite { get; set; }
+}
