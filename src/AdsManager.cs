@@ -4,7 +4,7 @@ using DLC.Purchases;
 using UnityEngine;
 
 /// <summary>
-/// Ads state of the game scene: ads are off with no-ads bought, in a paid pack or in bought My Images.
+/// Ads state of the game scene: ads are off with no-ads bought, in a bought paid pack or in bought My Images.
 /// No interstitial SDK is present, so no full-screen ad is ever loaded.
 /// </summary>
 public static class AdsManager
@@ -36,7 +36,7 @@ public static class AdsManager
         get
         {
             PictureSet set = Content.GetActivePictureSet();
-            return set != null && set.IsPaid;
+            return set != null && set.IsPaid && !set.CouldBePurchased;
         }
     }
 

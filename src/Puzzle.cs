@@ -44,14 +44,16 @@ public class Puzzle : MonoBehaviour
     {
         Instance = this;
         piecesFilter.Puzzle = this;
-    }
-
-    private IEnumerator Start()
-    {
         if (GameState.isStartedNewGame || !SaveGameManager.Load() || SaveGameManager.state.completed)
         {
             SaveGameManager.Reset(GameState.GetRotation());
         }
+        // Started here, so the scene's scripts read this game's time from their Start on.
+        Statistics.StartGameTimer(SaveGameManager.state.duration);
+    }
+
+    private IEnumerator Start()
+    {
         SavedGameFile save = SaveGameManager.state;
 
         Texture texture;
@@ -105,7 +107,6 @@ public class Puzzle : MonoBehaviour
         hint.ChangeSizeHint();
         hint.ChangeState(save.hintVisible);
         IsGamePlaying = true;
-        Statistics.StartGameTimer(save.duration);
         SaveGameManager.UpdateAndSave();
         if (save.filterEnabled)
         {
@@ -157,7 +158,7 @@ public class Puzzle : MonoBehaviour
     private void CompleteGame()
     {
         Picture picture = GameState.CurrentPicture;
-        int index = GameState.GetIndex();
+        int index = picture.IndexInPictureSet;
         bool rotation = GameState.GetRotation();
         int coins = EconomicsManager.GetClaimableCoinsRewardForMode(picture.PictureSetAlias, index, GameState.Mode, rotation);
         int piggy = EconomicsManager.GetPiggyRewardForMode(picture.PictureSetAlias, index, GameState.Mode, rotation);

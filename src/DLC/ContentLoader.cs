@@ -115,6 +115,10 @@ namespace DLC
             {
                 OnFetchCompleted(isFetched);
             }
+            if (PackageSelectorBuilder.sharedInstance != null)
+            {
+                PackageSelectorBuilder.sharedInstance.ContentUpdateFetched();
+            }
         }
 
         public static bool IsDownloading(string alias)
