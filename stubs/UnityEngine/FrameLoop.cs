@@ -87,10 +87,10 @@ public static class FrameLoop
         foreach (MonoBehaviour b in Behaviours()) if (b) Send(b, "OnApplicationFocus", !paused, true);
     }
 
-    // Destroys every object and clears engine state: time, scenes, resources, input, prefs cache.
+    // Destroys every object without callbacks and clears engine state: time, scenes, resources, input, prefs cache.
     public static void Reset()
     {
-        foreach (GameObject go in roots.ToList()) go.DestroyNow();
+        foreach (GameObject go in roots.ToList()) go.MarkDestroyed();
         roots.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
         Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
         Time.frameCount = 0;

@@ -146,6 +146,13 @@ public sealed class GameObject : Object
         transform.parentField = null;
     }
 
+    internal void MarkDestroyed()
+    {
+        foreach (Transform child in transform) child.gameObject.MarkDestroyed();
+        foreach (Component c in components) c.destroyed = true;
+        destroyed = true;
+    }
+
     private void DestroyTree()
     {
         foreach (Component c in components.ToList())

@@ -309,7 +309,7 @@ public static class Resources
 
     internal static void Clear()
     {
-        foreach (Object o in assets.Values) Object.DestroyImmediate(o);
+        foreach (Object o in assets.Values) if (o is GameObject go) go.MarkDestroyed(); else o.destroyed = true;
         assets.Clear();
     }
 }

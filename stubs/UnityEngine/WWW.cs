@@ -25,7 +25,7 @@ public class WWW : CustomYieldInstruction, IDisposable
             task = http.GetByteArrayAsync(url);
             return;
         }
-        try { data = File.ReadAllBytes(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url); }
+        try { data = File.ReadAllBytes(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? "/" + Uri.UnescapeDataString(url.Substring(7)).TrimStart('/') : url); }
         catch (Exception e) { err = e.Message; data = new byte[0]; }
     }
 
