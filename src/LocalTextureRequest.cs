@@ -26,6 +26,7 @@ public class LocalTextureRequest
     /// </summary>
     public LocalTextureRequest(IHaveTexture author, string path, UITexture victim, bool hidden, Color32 color):this(author,path,victim)
     {
+        _color = color;
         if (hidden)
         {
             foreach (var UITexture in _victims)

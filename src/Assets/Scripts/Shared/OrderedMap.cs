@@ -21,14 +21,17 @@ namespace Assets.Scripts.Shared
         }
 
         /// <summary>
-        /// Re-adding an existing key updates the dictionary value but leaves the list entry, and
-        /// its position, as they were.
+        /// Re-adding an existing key updates its value in both, keeping its list position.
         /// </summary>
         public void Add(TKey key, TValue value)
         {
             if (!_map.ContainsKey(key))
             {
                 _list.Add(new KeyValuePair<TKey, TValue>(key,value));
+            }
+            else
+            {
+                _list[_list.IndexOf(new KeyValuePair<TKey, TValue>(key, _map[key]))] = new KeyValuePair<TKey, TValue>(key, value);
             }
             _map[key] = value;
         }

@@ -1,0 +1,62 @@
+using System.IO;
+using DLC;
+using SimpleJSON;
+using Story;
+using UnityEngine;
+using Xunit;
+
+public class EconomicsManagerTests
+{
+    public EconomicsManagerTests()
+    {
+        FrameLoop.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("econ").FullName;
+        Content.Instance.Merge(new Content(JSONNode.Parse(
+            "{\"packs\":[{\"alias\":\"econ_reg\",\"pictures\":[{},{}]},{\"alias\":\"econ_day\",\"type\":\"image_of_the_day\",\"pictures\":[{}]}]}")));
+        var mine = new PictureSet(Content.MY_IMAGES, PictureSetType.MY_IMAGES);
+        mine.AddPicture(new Picture(Content.MY_IMAGES, 1));
+        Content.MyImages = mine;
+        GameState.PictureSetAlias = "econ_reg";
+    }
+
+    [Fact]
+    public void RewardGrowsWithModeAndRotation()
+    {
+        Assert.Equal(20, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 0, false));
+        Assert.Equal(40, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 1, false));
+        Assert.Equal(79, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 1, true));
+        Assert.Equal(2, EconomicsManager.GetPiggyRewardForMode("econ_reg", 0, 1, true));
+    }
+
+    [Fact]
+    public void CompletedProgressIsNotPaidTwice()
+    {
+        GameProgress.GameProgressState.Load().SetCompleted("econ_reg", 0, 1, false);
+        Assert.Equal(EconomicsManager.GetMinimalReward(1), EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 1, false));
+        Assert.Equal(19, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 2, false));
+        Assert.Equal(16, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 1, 0, false));
+    }
+
+    [Theory]
+    [InlineData("econ_day", "econ_day")]
+    [InlineData(Content.MY_IMAGES, Content.MY_IMAGES)]
+    [InlineData("missing", "econ_reg")]
+    public void PiggyPicturesPayMinimalCoinsAndTheRewardIntoThePiggyBank(string activeSet, string alias)
+    {
+        GameState.PictureSetAlias = activeSet;
+        Assert.Equal(4, EconomicsManager.GetClaimableCoinsRewardForMode(alias, 0, 1, false));
+        Assert.Equal(40, EconomicsManager.GetPiggyRewardForMode(alias, 0, 1, false));
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1000)]
+    [InlineData(1000000)]
+    public void ShakeBonusStaysWithinItsBounds(int balance)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            Assert.InRange(EconomicsManager.GetPiggyShakeBonus(balance), 1, 100);
+        }
+    }
+}

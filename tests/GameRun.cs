@@ -1,0 +1,63 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// Starts the game from a clean slate for one test, as a new process would: the engine's objects,
+// the game's static state, and fresh persistent, streaming and content-server folders.
+public static class GameRun
+{
+    private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    private static List<KeyValuePair<FieldInfo, object>> _initial;
+
+    public static string Folder { get; private set; }
+
+    // Clears engine and game state and points the app at new empty folders.
+    public static void Fresh()
+    {
+        FrameLoop.Reset();
+        Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Folder);
+        Application.persistentDataPath = Path.Combine(Folder, "persistent");
+        Application.streamingAssetsPath = Path.Combine(Folder, "streaming");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        Directory.CreateDirectory(Application.streamingAssetsPath);
+        if (_initial == null)
+        {
+            Type[] types = typeof(UIManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToArray();
+            foreach (Type t in types) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            _initial = types.SelectMany(t => t.GetFields(Statics)).Where(f => !f.IsLiteral)
+                .Select(f => new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null)))).ToList();
+        }
+        foreach (var pair in _initial)
+        {
+            object now = pair.Key.GetValue(null);
+            if (pair.Key.IsInitOnly)
+            {
+                if (now is IList list) { list.Clear(); foreach (object o in (IList)pair.Value) list.Add(o); }
+                else if (now is IDictionary map) { map.Clear(); foreach (DictionaryEntry e in (IDictionary)pair.Value) map.Add(e.Key, e.Value); }
+            }
+            else pair.Key.SetValue(null, Copy(pair.Value));
+        }
+    }
+
+    private static object Copy(object value)
+    {
+        if (value is IList list && !(value is Array) && value.GetType().GetConstructor(Type.EmptyTypes) != null)
+        {
+            var copy = (IList)Activator.CreateInstance(value.GetType());
+            foreach (object o in list) copy.Add(o);
+            return copy;
+        }
+        if (value is IDictionary map && value.GetType().GetConstructor(Type.EmptyTypes) != null)
+        {
+            var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+            foreach (DictionaryEntry e in map) copy.Add(e.Key, e.Value);
+            return copy;
+        }
+        return value;
+    }
+}
