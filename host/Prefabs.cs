@@ -192,7 +192,7 @@ GameScene.AdsInfoTextLabelInFreePackage=Free pack";
 
         static GameObject View(string name, Type view, Type extra = null, bool fill = true)
         {
-            GameObject go = N(name, null, extra == null ? new[] { typeof(UIWidget), view } : new[] { typeof(UIWidget), extra, view }.Distinct().ToArray());
+            GameObject go = N(name, null, new[] { typeof(UIWidget), extra ?? view, view }.Distinct().ToArray());
             if (fill && go.GetComponent(view) is MonoBehaviour m && !(m is UIWidget)) m.Auto();
             return Prefab("Prefabs/" + name, go);
         }

@@ -1,5 +1,6 @@
 // Plays Unity's part: sets the folders and the content server, builds the first scene and runs frames on typed commands.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -32,13 +33,27 @@ namespace Host
                 else if (command == "back") { Input.SetKeyDown(KeyCode.Escape); FrameLoop.Step(0.1f); }
                 else if (command == "click")
                 {
-                    GameObject go = GameObject.Find(arg);
+                    GameObject go = Find(arg);
                     if (go == null) Console.WriteLine("no active object at " + arg);
-                    else { Input.SetMouseButton(0, true); UICamera.Click(go); FrameLoop.Step(0.1f); Input.SetMouseButton(0, false); FrameLoop.Step(0.1f); }
+                    else { Input.SetMouseButton(0, true); UICamera.Press(go); FrameLoop.Step(0.1f); Input.SetMouseButton(0, false); UICamera.Release(go); FrameLoop.Step(0.1f); }
                 }
                 else if (command != "") Console.WriteLine("unknown command: " + command + " (click PATH, wait SECONDS, print, back, quit)");
             }
             return 0;
+        }
+
+        // As GameObject.Find takes a path; "PATH#N" picks the N-th active match (from 1).
+        static GameObject Find(string path)
+        {
+            int hash = path.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out int n)) return GameObject.Find(path);
+            string[] parts = path.Substring(0, hash).Split('/');
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t =>
+            {
+                Transform p = t;
+                for (int i = parts.Length - 1; i >= 0; i--, p = p.parent) if (p == null || p.name != parts[i]) return false;
+                return true;
+            }).Select(t => t.gameObject).Skip(n - 1).FirstOrDefault();
         }
 
         static string Setting(string[] args, int index, string env)
@@ -47,26 +62,27 @@ namespace Host
             return string.IsNullOrEmpty(v) ? null : v;
         }
 
-        // The screen: active, visible objects that show something (label text, toggle, slider, texture) or take taps (*), with their parents.
+        // The screen: active, visible objects that show something (label text, toggle, slider, texture, sprite) or take taps (*),
+        // under their parents; a parent showing nothing with one such child shares its line as a path.
         public static string Screen()
         {
             var sb = new StringBuilder();
             foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToList())
-                Print(root, 0, sb);
+                foreach (string line in Lines(root) ?? new List<string>()) sb.Append(line).Append('\n');
             return sb.ToString();
         }
 
-        static bool Print(GameObject go, int depth, StringBuilder sb)
+        static List<string> Lines(GameObject go)
         {
-            if (!go.activeInHierarchy) return false;
             UIRect rect = go.GetComponent<UIRect>();
-            if (rect != null && rect.alpha <= 0.001f) return false;
+            if (!go.activeInHierarchy || (rect != null && rect.alpha <= 0.001f)) return null;
             string info = rect == null || rect.enabled ? Info(go) : null;
-            var children = new StringBuilder();
-            foreach (Transform child in go.transform) Print(child.gameObject, depth + 1, children);
-            if (info == null && children.Length == 0) return false;
-            sb.Append(new string(' ', depth * 2)).Append(go.name).Append(info ?? "").Append('\n').Append(children);
-            return true;
+            List<List<string>> children = go.transform.Cast<Transform>().Select(t => Lines(t.gameObject)).Where(l => l != null).ToList();
+            if (info == null && children.Count == 0) return null;
+            if (info == null && children.Count == 1) { children[0][0] = go.name + "/" + children[0][0]; return children[0]; }
+            var lines = new List<string> { go.name + info };
+            foreach (List<string> child in children) lines.AddRange(child.Select(l => "  " + l));
+            return lines;
         }
 
         static string Info(GameObject go)

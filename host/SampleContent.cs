@@ -13,6 +13,7 @@ namespace Host
             new[] { "JuicyFruits", "Juicy Fruits", "false", "", "3" },
             new[] { "Flashes", "Flashes", "false", "", "2" },
             new[] { "Castles", "Castles", "true", "puzzles.pack.castles", "3" },
+            new[] { "Gardens", "Gardens", "true", "puzzles.pack.gardens", "2" },
         };
 
         // Writes the sample server into folder and returns folder.
@@ -35,13 +36,13 @@ namespace Host
                         File.WriteAllBytes(Path.Combine(dir, "covers", file), Png(256, 192));
                         zip.AddEntry(file, Png(1024, 768));
                         zip.AddEntry("covers/" + file, Png(256, 192));
-                        pictures.Append((i > 0 ? "," : "") + "{\"filename\":\"" + file + "\",\"description\":\"" + p[1] + " " + (i + 1) + "\",\"free\":" + (p[2] == "true" && i == 0 ? "true" : "false") + "}");
+                        pictures.Append((i > 0 ? "," : "") + "{\"filename\":\"" + file + "\",\"description\":\"" + p[1] + " " + (i + 1) + "\",\"free\":" + (p[0] == "Castles" && i == 0 ? "true" : "false") + "}");
                     }
                     zip.Save(Path.Combine(dir, "pack.zip"));
                 }
                 packs.Append((packs.Length > 0 ? ",\n    " : "") + "{\"alias\":\"" + p[0] + "\",\"name\":\"" + p[1] + "\",\"description\":\"Sample pack " + p[1] +
                     "\",\"type\":\"regular\",\"version\":1,\"url_location\":\"packs/" + p[0] + "\",\"archive\":\"pack.zip\",\"cover\":\"cover.png\",\"paid\":" + p[2] +
-                    ",\"item_id\":\"" + p[3] + "\",\"cost\":\"" + (p[2] == "true" ? "$0.99" : "") + "\",\"pictures\":[" + pictures + "]}");
+                    ",\"item_id\":\"" + p[3] + "\",\"cost\":\"" + (p[0] == "Castles" ? "$0.99" : p[0] == "Gardens" ? "500 coins" : "") + "\",\"pictures\":[" + pictures + "]}");
             }
             string banner = Path.Combine(folder, "banners", "all_packs.png");
             Directory.CreateDirectory(Path.GetDirectoryName(banner));
@@ -49,13 +50,14 @@ namespace Host
             Directory.CreateDirectory(Path.Combine(folder, "music"));
             File.WriteAllBytes(Path.Combine(folder, "music", "track1.wav"), Wav(20));
             string json = "{ \"version\": 1, \"obsolete_versions\": [],\n  \"packs\": [\n    " + packs + "],\n" +
-                "  \"sections\": [\n    {\"name\":\"main\",\"ui_name\":\"Main\",\"order\":1,\"type\":\"picture_set\",\"always_show\":true,\"packs\":[\"JuicyFruits\",\"Flashes\",\"Castles\"]},\n" +
+                "  \"sections\": [\n    {\"name\":\"main\",\"ui_name\":\"Main\",\"order\":1,\"type\":\"picture_set\",\"always_show\":true,\"packs\":[\"JuicyFruits\",\"Flashes\",\"Castles\",\"Gardens\"]},\n" +
                 "    {\"name\":\"offers\",\"ui_name\":\"Offers\",\"order\":0,\"type\":\"banners_set\",\"banners\":[{\"item_id\":\"puzzles.bundle.all\",\"text\":\"All packs\",\"fullscreen_image\":\"banners/all_packs.png\",\"intercepts\":[\"puzzles.pack.castles\"]}]}],\n" +
                 "  \"trading_items\": [\n    {\"item_id\":\"puzzles.pack.castles\",\"product_id\":\"puzzles.pack.castles\",\"name\":\"Castles\",\"market\":true,\"price\":0.99},\n" +
+                "    {\"item_id\":\"puzzles.pack.gardens\",\"product_id\":\"puzzles.pack.gardens\",\"name\":\"Gardens\",\"market\":false,\"price\":500},\n" +
                 "    {\"item_id\":\"puzzles.bundle.all\",\"product_id\":\"puzzles.bundle.all\",\"name\":\"All packs\",\"market\":true,\"price\":1.99}],\n" +
                 "  \"offers\": [\n    {\"for_item\":\"puzzles.pack.castles\",\"text\":\"Buy Castles\",\"button\":\"BUY\",\"type\":\"purchase\",\"item_id\":\"puzzles.pack.castles\",\"pack\":\"Castles\"},\n" +
                 "    {\"for_item\":\"puzzles.pack.castles\",\"text\":\"Watch a video to unlock this picture\",\"button\":\"UNLOCK\",\"type\":\"unlock_active_picture_vungle\",\"item_id\":\"puzzles.pack.castles\",\"pack\":\"Castles\"}],\n" +
-                "  \"bundles\": [ {\"item_id\":\"puzzles.bundle.all\",\"items\":[\"puzzles.pack.castles\"]} ],\n" +
+                "  \"bundles\": [ {\"item_id\":\"puzzles.bundle.all\",\"items\":[\"puzzles.pack.castles\",\"puzzles.pack.gardens\"]} ],\n" +
                 "  \"tracks\": [ {\"id\":1,\"filename\":\"track1.wav\",\"url_location\":\"music\",\"length\":20} ] }\n";
             File.WriteAllText(Path.Combine(folder, "content.json"), json);
             return folder;

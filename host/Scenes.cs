@@ -100,15 +100,10 @@ namespace Host
             gridButton.F("showPreviewSpriteNormal", "grid", "showPreviewSpritePressed", "grid_pressed", "hidePreviewSpriteNormal", "close", "hidePreviewSpritePressed", "close_pressed");
 
             GameObject preview = N("Preview Options", menu, typeof(UIWidget), typeof(PreviewOptionsPanelBehaviour));
-            GameObject download = Btn("Download", preview, null, null, typeof(DownloadButtonBehaviour));
-            Wire(download, download.C<DownloadButtonBehaviour>(), "DownloadButtonClicked");
-            L("Label", download, "Download");
-            GameObject purchase = Btn("Purchase", preview, null, null, typeof(PurchaseButtonBehaviour));
-            Wire(purchase, purchase.C<PurchaseButtonBehaviour>(), "PurchaseButtonClicked");
-            L("Label", purchase, "Purchase");
-            GameObject tryButton = Btn("Try", preview);
-            L("Label", tryButton, "Try");
-            preview.C<PreviewOptionsPanelBehaviour>().F("_buttons", new[] { download, purchase, tryButton });
+            GameObject download = DownloadButton(preview), purchase = PurchaseButton(preview), tryGroup = N("Try", preview, typeof(UIWidget));
+            DownloadButton(tryGroup); PurchaseButton(tryGroup);
+            purchase.SetActive(false); tryGroup.SetActive(false);
+            preview.C<PreviewOptionsPanelBehaviour>().F("_buttons", new[] { download, purchase, tryGroup });
             GameObject icon = N("Download Icon", preview, typeof(UIWidget), typeof(DownloadIconBehaviour));
             Anim(icon, Clip("DownloadIconFly", "FlyCompleted"));
 
@@ -171,6 +166,22 @@ namespace Host
                 "packagesContainerSpecial", specialGrid.transform, "sectionsContainer", sections.transform, "previewPrefab", previewPrefab,
                 "previewImagePrefab", previewTilePrefab, "pagePrefab", pagePrefab, "puzzleImagePrefab", picturePrefab, "pagesContainer", pages.C<UIWidget>(),
                 "MyImagesCover", Tex("my_images_cover"));
+        }
+
+        static GameObject DownloadButton(GameObject parent)
+        {
+            GameObject b = Btn("Download", parent, null, null, typeof(DownloadButtonBehaviour));
+            Wire(b, b.C<DownloadButtonBehaviour>(), "DownloadButtonClicked");
+            L("Label", b, "Download");
+            return b;
+        }
+
+        static GameObject PurchaseButton(GameObject parent)
+        {
+            GameObject b = Btn("Purchase", parent, null, null, typeof(PurchaseButtonBehaviour));
+            Wire(b, b.C<PurchaseButtonBehaviour>(), "PurchaseButtonClicked");
+            L("Label", b, "Purchase");
+            return b;
         }
 
         static GameObject Numbers(string name, GameObject parent, int count, bool active = true)

@@ -37,6 +37,7 @@ public class PreviewButtonBehavior : MonoBehaviour
 	
 	public void changeButtonSprites(bool needShowCloseSprite)
 	{
+		if (button == null) button = GetComponent<UIButton>();
 		button.normalSprite = needShowCloseSprite ? hidePreviewSpriteNormal : showPreviewSpriteNormal;
 		button.pressedSprite = needShowCloseSprite ? hidePreviewSpritePressed : showPreviewSpritePressed;
 	}

@@ -18,7 +18,7 @@ public class SpecialPackagesBehavior : MonoBehaviour
   [SerializeField]
   private Sprite ButtonHidePanelPressedSprite;
 
-  private void Start()
+  private void Awake()
   {
     ButtonShowSpecialPanel = GetComponentInChildren<UIButton>();
     SpecialPackagesGrid = GetComponentInChildren<UIGrid>();

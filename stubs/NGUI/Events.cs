@@ -105,6 +105,14 @@ public class UICamera : MonoBehaviour
 	{
 		if (go == null || !go.activeInHierarchy) return;
 		Press(go, true);
+		Release(go);
+	}
+	// For the host: the press alone, so frames can pass before the release.
+	public static void Press(GameObject go) { if (go != null && go.activeInHierarchy) Press(go, true); }
+	// For the host: the release and the click that follows it.
+	public static void Release(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy) return;
 		Press(go, false);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		if (mLastClicked == go && Time.time - mLastClickTime < 0.35f)

@@ -155,6 +155,7 @@ public sealed class GameObject : Object
 
     private void DestroyTree()
     {
+        if (destroyed) return;
         foreach (Component c in components.ToList())
         {
             if (c.awoken) FrameLoop.Send(c, "OnDestroy");

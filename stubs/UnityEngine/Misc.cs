@@ -204,6 +204,7 @@ public class TextAsset : Object
     public TextAsset(string text) => data = System.Text.Encoding.UTF8.GetBytes(text);
     public string text => System.Text.Encoding.UTF8.GetString(data);
     public byte[] bytes => data;
+    public override string ToString() => text;
 }
 
 public class GUISkin : Object { }

@@ -12,6 +12,7 @@ public class WWW : CustomYieldInstruction, IDisposable
 {
     private static readonly HttpClient http = new HttpClient();
     private readonly Task<byte[]> task;
+    private readonly int frame = Time.frameCount;
     private byte[] data;
     private string err;
 
@@ -29,7 +30,7 @@ public class WWW : CustomYieldInstruction, IDisposable
         catch (Exception e) { err = e.Message; data = new byte[0]; }
     }
 
-    public bool isDone => task == null || task.IsCompleted;
+    public bool isDone => Time.frameCount > frame && (task == null || task.IsCompleted);
     public override bool keepWaiting => !isDone;
     public float progress => isDone ? 1f : 0f;
 
