@@ -31,15 +31,20 @@ namespace Host
                 else if (command == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float s)) FrameLoop.Run(s);
                 else if (command == "print") Console.Write(Screen());
                 else if (command == "back") { Input.SetKeyDown(KeyCode.Escape); FrameLoop.Step(0.1f); }
-                else if (command == "click")
-                {
-                    GameObject go = Find(arg);
-                    if (go == null) Console.WriteLine("no active object at " + arg);
-                    else { Input.SetMouseButton(0, true); UICamera.Press(go); FrameLoop.Step(0.1f); Input.SetMouseButton(0, false); UICamera.Release(go); FrameLoop.Step(0.1f); }
-                }
+                else if (command == "click" && !Click(arg)) Console.WriteLine("no active object at " + arg);
                 else if (command != "") Console.WriteLine("unknown command: " + command + " (click PATH, wait SECONDS, print, back, quit)");
             }
             return 0;
+        }
+
+        // A tap on the active object at path: press, one frame, release and click, one frame.
+        public static bool Click(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null) return false;
+            Input.SetMouseButton(0, true); UICamera.Press(go); FrameLoop.Step(0.1f);
+            Input.SetMouseButton(0, false); UICamera.Release(go); FrameLoop.Step(0.1f);
+            return true;
         }
 
         // As GameObject.Find takes a path; "PATH#N" picks the N-th active match (from 1).

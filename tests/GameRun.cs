@@ -37,12 +37,30 @@ public static class GameRun
             object now = pair.Key.GetValue(null);
             if (pair.Key.IsInitOnly)
             {
-                if (now is IList list) { list.Clear(); foreach (object o in (IList)pair.Value) list.Add(o); }
+                if (now is IList list && !(now is Array)) { list.Clear(); foreach (object o in (IList)pair.Value) list.Add(o); }
                 else if (now is IDictionary map) { map.Clear(); foreach (DictionaryEntry e in (IDictionary)pair.Value) map.Add(e.Key, e.Value); }
             }
             else pair.Key.SetValue(null, Copy(pair.Value));
         }
     }
+
+    // Starts the game as the host does, on the sample content server, and runs the given game time.
+    public static void Start(float seconds = 6f)
+    {
+        Fresh();
+        string server = Host.SampleContent.Write(Path.Combine(Folder, "server"));
+        Host.Scenes.RegisterAll(Application.persistentDataPath, Application.streamingAssetsPath, server);
+        FrameLoop.Step(0.1f);
+        FrameLoop.Run(seconds);
+    }
+
+    // A tap as the host's click command does it; fails the test when nothing active is there.
+    public static void Click(string path)
+    {
+        if (!Host.Program.Click(path)) throw new InvalidOperationException("no active object at " + path);
+    }
+
+    public static string Screen { get { return Host.Program.Screen(); } }
 
     private static object Copy(object value)
     {
