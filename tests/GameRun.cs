@@ -15,6 +15,13 @@ public static class GameRun
 
     public static string Folder { get; private set; }
 
+    // The game's static state is recorded before any test runs, so no test's leftovers become the start.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Record()
+    {
+        Fresh();
+    }
+
     // Clears engine and game state and points the app at new empty folders.
     public static void Fresh()
     {
@@ -49,6 +56,18 @@ public static class GameRun
     {
         Fresh();
         string server = Host.SampleContent.Write(Path.Combine(Folder, "server"));
+        Host.Scenes.RegisterAll(Application.persistentDataPath, Application.streamingAssetsPath, server);
+        FrameLoop.Step(0.1f);
+        FrameLoop.Run(seconds);
+    }
+
+    // As Start, on the sample content with its content.json changed by edit.
+    public static void StartEdited(Func<string, string> edit, float seconds = 6f)
+    {
+        Fresh();
+        string server = Host.SampleContent.Write(Path.Combine(Folder, "server"));
+        string json = Path.Combine(server, "content.json");
+        File.WriteAllText(json, edit(File.ReadAllText(json)));
         Host.Scenes.RegisterAll(Application.persistentDataPath, Application.streamingAssetsPath, server);
         FrameLoop.Step(0.1f);
         FrameLoop.Run(seconds);
