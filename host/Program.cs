@@ -31,7 +31,7 @@ namespace Host
                 else if (command == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float s)) FrameLoop.Run(s);
                 else if (command == "print") Console.Write(Screen());
                 else if (command == "back") { Input.SetKeyDown(KeyCode.Escape); FrameLoop.Step(0.1f); }
-                else if (command == "click" && !Click(arg)) Console.WriteLine("no active object at " + arg);
+                else if (command == "click") { if (!Click(arg)) Console.WriteLine("no active object at " + arg); }
                 else if (command != "") Console.WriteLine("unknown command: " + command + " (click PATH, wait SECONDS, print, back, quit)");
             }
             return 0;
@@ -80,7 +80,7 @@ namespace Host
         static List<string> Lines(GameObject go)
         {
             UIRect rect = go.GetComponent<UIRect>();
-            if (!go.activeInHierarchy || (rect != null && rect.alpha <= 0.001f)) return null;
+            if (!go.activeInHierarchy || go.GetComponents<UIRect>().Any(r => r.alpha <= 0.001f)) return null;
             string info = rect == null || rect.enabled ? Info(go) : null;
             List<List<string>> children = go.transform.Cast<Transform>().Select(t => Lines(t.gameObject)).Where(l => l != null).ToList();
             if (info == null && children.Count == 0) return null;

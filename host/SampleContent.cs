@@ -49,16 +49,20 @@ namespace Host
             File.WriteAllBytes(banner, Png(512, 256));
             Directory.CreateDirectory(Path.Combine(folder, "music"));
             File.WriteAllBytes(Path.Combine(folder, "music", "track1.wav"), Wav(20));
+            byte[] track2 = Wav(10);
+            File.WriteAllBytes(Path.Combine(folder, "music", "track2.wav"), track2);
             string json = "{ \"version\": 1, \"obsolete_versions\": [],\n  \"packs\": [\n    " + packs + "],\n" +
                 "  \"sections\": [\n    {\"name\":\"main\",\"ui_name\":\"Main\",\"order\":1,\"type\":\"picture_set\",\"always_show\":true,\"packs\":[\"JuicyFruits\",\"Flashes\",\"Castles\",\"Gardens\"]},\n" +
                 "    {\"name\":\"offers\",\"ui_name\":\"Offers\",\"order\":0,\"type\":\"banners_set\",\"banners\":[{\"item_id\":\"puzzles.bundle.all\",\"text\":\"All packs\",\"fullscreen_image\":\"banners/all_packs.png\",\"intercepts\":[\"puzzles.pack.castles\"]}]}],\n" +
                 "  \"trading_items\": [\n    {\"item_id\":\"puzzles.pack.castles\",\"product_id\":\"puzzles.pack.castles\",\"name\":\"Castles\",\"market\":true,\"price\":0.99},\n" +
                 "    {\"item_id\":\"puzzles.pack.gardens\",\"product_id\":\"puzzles.pack.gardens\",\"name\":\"Gardens\",\"market\":false,\"price\":500},\n" +
-                "    {\"item_id\":\"puzzles.bundle.all\",\"product_id\":\"puzzles.bundle.all\",\"name\":\"All packs\",\"market\":true,\"price\":1.99}],\n" +
+                "    {\"item_id\":\"puzzles.bundle.all\",\"product_id\":\"puzzles.bundle.all\",\"name\":\"All packs\",\"market\":true,\"price\":1.99},\n" +
+                "    {\"item_id\":\"puzzles.feature.myimages\",\"product_id\":\"puzzles.feature.myimages\",\"name\":\"My Images\",\"market\":true,\"price\":1.99}],\n" +
                 "  \"offers\": [\n    {\"for_item\":\"puzzles.pack.castles\",\"text\":\"Buy Castles\",\"button\":\"BUY\",\"type\":\"purchase\",\"item_id\":\"puzzles.pack.castles\",\"pack\":\"Castles\"},\n" +
                 "    {\"for_item\":\"puzzles.pack.castles\",\"text\":\"Watch a video to unlock this picture\",\"button\":\"UNLOCK\",\"type\":\"unlock_active_picture_vungle\",\"item_id\":\"puzzles.pack.castles\",\"pack\":\"Castles\"}],\n" +
                 "  \"bundles\": [ {\"item_id\":\"puzzles.bundle.all\",\"items\":[\"puzzles.pack.castles\",\"puzzles.pack.gardens\"]} ],\n" +
-                "  \"tracks\": [ {\"id\":1,\"filename\":\"track1.wav\",\"url_location\":\"music\",\"length\":20} ] }\n";
+                "  \"tracks\": [ {\"id\":1,\"filename\":\"track1.wav\",\"url_location\":\"music\",\"length\":20},\n" +
+                "    {\"id\":2,\"filename\":\"track2.wav\",\"url_location\":\"music\",\"length\":" + track2.Length + "} ] }\n";
             File.WriteAllText(Path.Combine(folder, "content.json"), json);
             return folder;
         }

@@ -78,10 +78,14 @@ namespace Host
             GameObject special = N("Special Panel", menu, typeof(UIWidget), typeof(SpecialPackagesBehavior));
             Anim(special, Clip("ShowSpecialPackagesPanel"), Clip("HideSpecialPackagesPanel"));
             Btn("Show Button", special, special.C<SpecialPackagesBehavior>(), "OnShowSpecialPackagesButtonClick");
+            special.C<SpecialPackagesBehavior>().F("ButtonShowPanelNotPressedSprite", Spr("show_panel"), "ButtonShowPanelPressedSprite", Spr("show_panel_pressed"),
+                "ButtonHidePanelNotPressedSprite", Spr("hide_panel"), "ButtonHidePanelPressedSprite", Spr("hide_panel_pressed"));
             GameObject specialGrid = N("Special Grid", special, typeof(UIGrid), typeof(UIWidget));
             GameObject pages = N("Pages", menu, typeof(UIWidget));
 
             GameObject options = N("Image Options", menu, typeof(UIWidget), typeof(GameButtonsBehavior));
+            // Before Pages: a showcase reopened while the menu wakes reports its picture only once the difficulty slider has started.
+            options.transform.SetSiblingIndex(pages.transform.GetSiblingIndex());
             var buttons = options.C<GameButtonsBehavior>();
             buttons.F("NewGameButton", Btn("New Game", options, buttons, "StartNewGame"), "ContinueGameButton", Btn("Continue", options, buttons, "ContinueGame"),
                 "RestartButton", Btn("Restart", options, buttons, "RestartGame"), "UnlockGameButton", Btn("Unlock", options, buttons, "UnlockPicture"));
@@ -160,7 +164,7 @@ namespace Host
             N("Ads Frame", menu, typeof(RectTransform), typeof(UIWidget), typeof(RectTransformChanger));
 
             menu.C<UIManager>().F("SpecialPackageContainer", special.C<SpecialPackagesBehavior>(), "gameButtonsHelper", buttons,
-                "modeSelectors", new ModeToggleBehavior[0], "PreviewButton", gridButton, "musicPlayer", musicButtons);
+                "modeSelectors", difficulty.GetComponentsInChildren<ModeToggleBehavior>(true), "PreviewButton", gridButton, "musicPlayer", musicButtons);
             menu.C<PackageSelectorBuilder>().F("root", root.C<UIRoot>(), "allPackagesHolder", all.C<UITable>(), "regularPackagesTable", sections.C<UITable>(),
                 "scroll", scroll.C<UIScrollView>(), "lastScrollPoint", last.transform, "packagePrefab", tilePrefab, "packagesContainerRegular", regular.transform,
                 "packagesContainerSpecial", specialGrid.transform, "sectionsContainer", sections.transform, "previewPrefab", previewPrefab,
@@ -190,8 +194,9 @@ namespace Host
             holder.SetActive(active);
             for (int i = 1; i <= count; i++)
             {
-                GameObject t = N("Mode " + i, holder, typeof(UIToggle), typeof(UILabel), typeof(BoxCollider));
+                GameObject t = N("Mode " + i, holder, typeof(UIToggle), typeof(UILabel), typeof(BoxCollider), typeof(ModeToggleBehavior));
                 t.C<UILabel>().text = (i * 4 * i * 3).ToString();
+                t.C<ModeToggleBehavior>().mode = i - 1;
                 N("Alpha", t, typeof(UIWidget), typeof(AnimatedAlpha));
             }
             return holder;
@@ -207,6 +212,7 @@ namespace Host
         static void GameScene()
         {
             GameObject root = UiRoot();
+            root.C<UIRoot>().transform.Find("Camera").GetComponent<Camera>().orthographicSize = 1f;
             GameObject services = N("Services", root, typeof(ServiceLocator));
             services.C<ServiceLocator>().F("MainCamera", root.C<UIRoot>().transform.Find("Camera").GetComponent<Camera>(),
                 "GameCamera", Cam("GameCamera", root), "OverlayCamera", Cam("OverlayCamera", root), "root", root.C<UIRoot>());
@@ -219,6 +225,7 @@ namespace Host
             var tool = toolbar.C<ToolbarHolderBehaviour>();
             tool.tweenPosition = toolbar.C<TweenPosition>();
             tool.tweenPosition.enabled = false;
+            tool.tweenPosition.to = new Vector3(0f, 150f, 0f);
             tool.tweenPosition.onFinished.Add(new EventDelegate(tool, "Unlock"));
             Btn("Toolbar Toggle", toolbar, tool, "AnimateToolbarState");
             GameObject scroller = N("Scroller", toolbar, typeof(UIPanel), typeof(UIScrollView));
@@ -232,6 +239,7 @@ namespace Host
                 "scrollerScrollView", scroller.C<UIScrollView>(), "hint", hint.C<BackgroundHint>(), "piecesFilter", puzzle.C<PiecesFilter>(),
                 "progressReporter", progress.C<ProgressReporterBehaviour>(), "btnOpenMenu", menuButton);
             GameObject preview = N("Preview Window", root, typeof(UIWidget), typeof(ShowPreview));
+            preview.C<UIWidget>().alpha = 0f;
             var show = preview.C<ShowPreview>();
             show.SizePrevWin = N("Size", preview, typeof(UIWidget), typeof(SizePreviewWindow)).C<SizePreviewWindow>().Auto();
             Btn("Close Preview", preview, show, "CloseButtonPreview");
@@ -243,8 +251,9 @@ namespace Host
             ui.previewButton.Auto();
             ui.Auto();
             N("Timer Label", root, typeof(UILabel), typeof(GameTimerUpdater));
-            GameObject whole = N("Whole Picture", root, typeof(UIToggle), typeof(BoxCollider), typeof(ButtonCompleteBehavior));
-            whole.C<UIToggle>().onChange.Add(new EventDelegate(whole.C<ButtonCompleteBehavior>(), "ChangeStatePicture"));
+            // Wired to the tap, not onChange: ButtonCompleteBehavior.Awake flips the toggle, which must not hide the board.
+            GameObject whole = Btn("Whole Picture", root, null, null, typeof(UIToggle), typeof(ButtonCompleteBehavior));
+            Wire(whole, whole.C<ButtonCompleteBehavior>(), "ChangeStatePicture");
             N("Drag Preview", root, typeof(RectTransform), typeof(DragPreview)).C<DragPreview>().Auto();
             N("Ads Frame", root, typeof(RectTransform), typeof(UIWidget), typeof(RectTransformChanger));
         }

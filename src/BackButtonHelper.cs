@@ -69,18 +69,15 @@ public class BackButtonHelper : MonoBehaviour
                 UIManager.Instance.CloseInterceptorsPanel();
                 break;
             default:
-                // The game scene has no UIManager: there back always asks before leaving.
-                if (UIManager.Instance == null || _currentState == BACK_BUTTON_STATE.OPEN_QUIT_DIALOG)
-                {
-                    OpenQuitDialog();
-                }
-                else if (_currentState == BACK_BUTTON_STATE.EXIT_FROM_PACKAGE)
+                // An open pack closes; otherwise (the menu's top, or the game scene, which has no
+                // UIManager) back asks before leaving, as the quit dialog's No expects.
+                if (UIManager.Instance != null && _currentState == BACK_BUTTON_STATE.EXIT_FROM_PACKAGE)
                 {
                     (FindObjectOfType(typeof(BackButtonBehavior)) as BackButtonBehavior).Click();
                 }
                 else
                 {
-                    Application.Quit();
+                    OpenQuitDialog();
                 }
                 break;
         }

@@ -172,6 +172,8 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
             // is destroyed.
             _currentTask.DestroyEvent();
         }
+        // Update still runs in this frame before the destroy, and it reads Image.
+        enabled = false;
         Image.mainTexture = null;
         Image = null;
         IconDownload.sprite2D = null;

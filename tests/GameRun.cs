@@ -20,6 +20,11 @@ public static class GameRun
     internal static void Record()
     {
         Fresh();
+        // The store's static constructor read the content while recording; the content loads anew per start.
+        typeof(DLC.Content).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(DLC.Content).GetField("_myImages", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        _initial = null;
+        Fresh();
     }
 
     // Clears engine and game state and points the app at new empty folders.
@@ -61,16 +66,44 @@ public static class GameRun
         FrameLoop.Run(seconds);
     }
 
-    // As Start, on the sample content with its content.json changed by edit.
+    // As Start, on the sample content with its content.json changed by edit, read anew from the server
+    // (Fresh hands back the Content object a static constructor built at its first capture, with its fetch time).
     public static void StartEdited(Func<string, string> edit, float seconds = 6f)
     {
         Fresh();
+        typeof(DLC.Content).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         string server = Host.SampleContent.Write(Path.Combine(Folder, "server"));
         string json = Path.Combine(server, "content.json");
         File.WriteAllText(json, edit(File.ReadAllText(json)));
         Host.Scenes.RegisterAll(Application.persistentDataPath, Application.streamingAssetsPath, server);
         FrameLoop.Step(0.1f);
         FrameLoop.Run(seconds);
+    }
+
+    // Starts the game again on the last start's folders, as a second launch of the app does.
+    public static void Restart(float seconds = 6f)
+    {
+        RestartWithServer(Path.Combine(Folder, "server"), seconds);
+    }
+
+    // As Restart, with the content server at another folder.
+    public static void RestartWithServer(string server, float seconds = 6f)
+    {
+        string folder = Folder;
+        Fresh();
+        Directory.Delete(Folder, true);
+        Folder = folder;
+        Host.Scenes.RegisterAll(Path.Combine(folder, "persistent"), Path.Combine(folder, "streaming"), server);
+        FrameLoop.Step(0.1f);
+        FrameLoop.Run(seconds);
+    }
+
+    // A press held for the given game time, then released (the click command holds one frame).
+    public static void Hold(string path, float seconds)
+    {
+        GameObject go = GameObject.Find(path) ?? throw new InvalidOperationException("no active object at " + path);
+        Input.SetMouseButton(0, true); UICamera.Press(go); FrameLoop.Run(seconds);
+        Input.SetMouseButton(0, false); UICamera.Release(go); FrameLoop.Step(0.1f);
     }
 
     // A tap as the host's click command does it; fails the test when nothing active is there.

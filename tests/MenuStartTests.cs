@@ -1,27 +1,96 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
+// M1 Menu start, M20 Obsolete-app popup.
 public class MenuStartTests
 {
     [Fact]
-    public void MenuShowsSamplePacksAndReopensLastPack()
+    public void MenuShowsSectionsTilesSpecialRowAndReopensLastPack()
     {
         GameRun.Start();
         string screen = GameRun.Screen;
-        Assert.Contains("Package Castles", screen);
-        Assert.Contains("Cost \"$0.99\"", screen);
+        Assert.Contains("Name \"[b]MAIN\"", screen);
+        Assert.Contains("Name \"[b]OFFERS\"", screen);
+        Assert.Matches("Package JuicyFruits \\*\\n +Name \"Juicy Fruits\"\\n +Cover <JuicyFruits_cover 256x256>\\n.*\\n +Status/Download Icon", screen);
+        Assert.Matches("Package Castles \\*\\n +Name \"Castles\"\\n(.*\\n){3} +Purchase Icon \\(sprite\\)\\n +Cost \"\\$0.99\"", screen);
+        Assert.Contains("Cost \"500 coins\"", screen);
+        Assert.Contains("Special Grid/Package MyImages", screen);
+        Assert.DoesNotContain("Package Started", screen);
+        Assert.DoesNotContain("Loading...", screen);
+        Assert.DoesNotContain("LOADING_VIEW", screen);
         Assert.Contains("Page_JuicyFruits", screen);
+        Assert.DoesNotContain("Update available", screen);
     }
 
     [Fact]
-    public void SecondStartInSameProcessIsClean()
+    public void LaterStartWithoutServerBuildsMenuFromLocalCopy()
     {
         GameRun.Start();
-        GameRun.Click("Back Button");
-        FrameLoopRun(2);
-        GameRun.Click("Package Castles");
-        FrameLoopRun(2);
-        Assert.Contains("Page_Castles", GameRun.Screen);
+        // An hour later (the copy expired), with the server folder gone.
+        string copy = Path.Combine(Application.persistentDataPath, "DLC", "content.xml");
+        File.WriteAllText(copy, Regex.Replace(File.ReadAllText(copy), "<LastFetch>.*?</LastFetch>", "<LastFetch>2000-01-01T00:00:00Z</LastFetch>"));
+        GameRun.RestartWithServer(Path.Combine(GameRun.Folder, "no-server"));
+        string screen = GameRun.Screen;
+        Assert.Contains("Cost \"$0.99\"", screen);
+        Assert.Contains("Package Gardens", screen);
+        Assert.Contains("Name \"[b]MAIN\"", screen);
+        Assert.DoesNotContain("LOADING_VIEW", screen);
     }
 
-    static void FrameLoopRun(float s) { UnityEngine.FrameLoop.Run(s); }
+    [Fact]
+    public void SavedGamesAddStartedAndCompletedToSpecialRow()
+    {
+        GameRun.Start();
+        Save("JuicyFruits", 0, 2, false);
+        Save("Flashes", 1, 0, true);
+        Save("Gone", 0, 0, false);
+        GameRun.RestartWithServer(Path.Combine(GameRun.Folder, "server"));
+        string screen = GameRun.Screen;
+        Assert.Matches("Special Grid\\n +Package MyImages \\*(\\n .*)*\\n +Package Started \\*(\\n .*)*\\n +Package Completed \\*", screen);
+        Assert.Equal(new[] { "JuicyFruits" }, DLC.Content.Started.Pictures.Select(p => p.PictureSetAlias));
+        Assert.Equal(DLC.PictureStatusState.STARTED, DLC.Content.GetPictureSet("JuicyFruits").Pictures[0].GetStatus(2));
+        Assert.Equal(DLC.PictureStatusState.COMPLETED, DLC.Content.GetPictureSet("Flashes").Pictures[1].GetStatus(0));
+    }
+
+    [Fact]
+    public void ShortContentGetsTwoLoadingPlaceholders()
+    {
+        GameRun.StartEdited(json =>
+        {
+            JsonNode root = JsonNode.Parse(json);
+            JsonArray packs = root["packs"].AsArray();
+            foreach (JsonNode p in packs.Where(p => (bool)p["paid"]).ToList()) packs.Remove(p);
+            return root.ToJsonString();
+        });
+        string screen = GameRun.Screen;
+        Assert.DoesNotContain("Package Castles", screen);
+        Assert.Equal(2, Regex.Matches(screen, "Package \\(disabled\\)\\n +Name \"Loading...\"").Count);
+    }
+
+    [Fact]
+    public void ObsoleteAppVersionShowsUpdatePopupWhoseButtonOpensStore()
+    {
+        GameRun.StartEdited(json => json.Replace("\"obsolete_versions\": []", "\"obsolete_versions\": [\"" + Application.version + "\"]"));
+        string screen = GameRun.Screen;
+        Assert.Contains("labelTitle \"Update available\"", screen);
+        Assert.Contains("labelMessage \"A new version of the game is out.\"", screen);
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { GameRun.Click("PopUpOKView/btnOk"); }
+        finally { Console.SetOut(console); }
+        Assert.Contains("OpenURL: ", output.ToString());
+        Assert.Contains("Update available", GameRun.Screen);
+    }
+
+    static void Save(string pack, int image, int mode, bool completed)
+    {
+        SaveGameManager.state = new SavedGameFile { packageCode = pack, image = image, difficulty = mode, completed = completed };
+        SaveGameManager.Save();
+    }
 }

@@ -13,7 +13,7 @@
 //   "trading_items": [ { "item_id", "product_id", "name", "market", "price" } ],
 //   "offers": [ { "for_item", "text", "button": "BUY"|"UNLOCK", "type": "purchase"|"unlock_active_picture_vungle", "item_id", "pack" } ],
 //   "bundles": [ { "item_id", "items": [item_id] } ],
-//   "tracks": [ { "id", "filename", "url_location", "length" } ],
+//   "tracks": [ { "id", "filename", "url_location", "length": the file's size in bytes (a track plays only when its file has it) } ],
 //   "backgrounds": [ { "name", "filename", "url_location", "cover_url_location", "version" } ] }
 // A pack's "version" must grow for a change to replace the local copy's entry.
 using System;

@@ -27,6 +27,12 @@ public class EventDelegate
 			MethodInfo m = t.GetMethod(mMethodName, flags, null, System.Type.EmptyTypes, null);
 			if (m != null) { m.Invoke(mTarget, null); return true; }
 		}
+		// A method with parameters gets what the editor's unset parameter fields give: defaults, else null.
+		for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
+		{
+			MethodInfo m = System.Array.Find(t.GetMethods(flags), x => x.Name == mMethodName);
+			if (m != null) { m.Invoke(mTarget, System.Array.ConvertAll(m.GetParameters(), p => p.HasDefaultValue ? p.DefaultValue : null)); return true; }
+		}
 		return false;
 	}
 

@@ -20,4 +20,10 @@ public class Vungle
 
 	// With no ad there is nothing to play, and no ad finishes.
 	public static void playAd(bool incentivized, string user, int orientation) { }
+
+	// Test-only: raises onAdFinishedEvent as the SDK does when a video ends; no production code or host calls it.
+	public static void SimulateAdFinishedForTests(bool isCompletedView)
+	{
+		if (onAdFinishedEvent != null) onAdFinishedEvent(new AdFinishedEventArgs { IsCompletedView = isCompletedView });
+	}
 }

@@ -1,0 +1,127 @@
+using System.IO;
+using DLC;
+using DLC.Purchases;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+
+// M8 Full-screen picture: a tile of a paid pack's preview opens its picture full screen, downloading it first.
+public class FullscreenPictureTests
+{
+    static void OpenPack(string alias)
+    {
+        GameRun.Start();
+        GameRun.Click("Back Button");
+        FrameLoop.Run(2);
+        GameRun.Click("Package " + alias);
+        FrameLoop.Run(2);
+    }
+
+    // A tap on the second picture tile of the open preview, without the frame after the release.
+    static void TapSecondTile()
+    {
+        GameObject tile = GameObject.Find("Preview Scroller Content").transform.GetChild(1).gameObject;
+        UICamera.Press(tile);
+        FrameLoop.Step(0.1f);
+        UICamera.Release(tile);
+    }
+
+    static FullscreenDisplayPicture Display { get { return GameObject.Find("FullscreenDisplayPicture").GetComponent<FullscreenDisplayPicture>(); } }
+
+    [Fact]
+    public void TileOpensPictureFullScreenAfterDownloadingItAndCloses()
+    {
+        OpenPack("Gardens");
+        string picture = Content.GetPictureSet("Gardens").GetAvailablePicture(1).TexturePath;
+        Assert.False(File.Exists(picture));
+
+        TapSecondTile();
+        string downloading = GameRun.Screen;
+        Assert.Contains("Icon Holder/Icon (sprite)", downloading);
+        Assert.DoesNotContain("Picture Holder", downloading);
+
+        FrameLoop.Run(0.5f);
+        string shown = GameRun.Screen;
+        Assert.True(File.Exists(picture));
+        Assert.DoesNotContain("Icon Holder", shown);
+        Assert.Contains("Image <1 1024x768>", shown);
+        Assert.Contains("FullscreenDisplayPicture", shown);
+
+        GameRun.Click("FullscreenDisplayPicture/Close");
+        FrameLoop.Run(0.5f);
+        Assert.DoesNotContain("FullscreenDisplayPicture", GameRun.Screen);
+
+        // Present on disk now: the second opening shows it at once.
+        TapSecondTile();
+        Assert.Contains("Picture Holder/Panel", GameRun.Screen);
+        Assert.DoesNotContain("Icon Holder", GameRun.Screen);
+    }
+
+    [Fact]
+    public void PinchZoomStaysWithinLimitsAndDragFollowsZoom()
+    {
+        OpenPack("Gardens");
+        TapSecondTile();
+        FrameLoop.Run(0.5f);
+        FullscreenDisplayPicture display = Display;
+        UITexture image = display.Image;
+        int min = image.height;
+        Vector3 start = image.transform.position;
+
+        Pinch(2f);
+        Assert.Equal(min + 60, image.height);
+        Pinch(1000f);
+        Assert.Equal(1916, image.height);
+        FrameLoop.Step(0.1f);
+        Assert.True(image.GetComponent<UIDragObject>().enabled);
+
+        image.transform.position = start + new Vector3(5f, 5f, 0f);
+        Pinch(-5000f);
+        Assert.Equal(min, image.height);
+        Assert.False(image.GetComponent<UIDragObject>().enabled);
+        FrameLoop.Step(0.1f);
+        Assert.Equal(start, image.transform.position);
+    }
+
+    // Two fingers that moved apart by spread pixels (closer when negative) in this frame.
+    static void Pinch(float spread)
+    {
+        float now = 3000f + spread / 2f;
+        Input.touches = new[]
+        {
+            new Touch { fingerId = 0, position = new Vector2(-now, 0f), deltaPosition = new Vector2(-spread / 2f, 0f) },
+            new Touch { fingerId = 1, position = new Vector2(now, 0f), deltaPosition = new Vector2(spread / 2f, 0f) },
+        };
+        FrameLoop.Step(0.1f);
+    }
+
+    [Fact]
+    public void PurchaseButtonBuysPackAndCloses()
+    {
+        OpenPack("Gardens");
+        TapSecondTile();
+        FrameLoop.Run(0.5f);
+        // Gardens costs 500 coins: the player is given them, whatever the first-run gift was.
+        StoreInventory.GiveItem(GoodOldPuzzlesStore.COIN_CURRENCY.ItemId, 500);
+        int coins = StoreInventory.GetItemBalance(GoodOldPuzzlesStore.COIN_CURRENCY.ItemId);
+
+        GameRun.Click("FullscreenDisplayPicture/Purchase");
+        FrameLoop.Run(1);
+
+        string screen = GameRun.Screen;
+        Assert.DoesNotContain("FullscreenDisplayPicture", screen);
+        Assert.Equal(coins - 500, StoreInventory.GetItemBalance(GoodOldPuzzlesStore.COIN_CURRENCY.ItemId));
+        Assert.Contains("Coins \"" + (coins - 500) + "\"", screen);
+        Assert.False(Content.GetPictureSet("Gardens").CouldBePurchased);
+        Assert.Contains("Preview Options/Download *", screen);
+    }
+
+    [Fact]
+    public void TilesOfPackWithFreePictureOpenNothing()
+    {
+        OpenPack("Castles");
+        TapSecondTile();
+        FrameLoop.Run(0.5f);
+        Assert.DoesNotContain("FullscreenDisplayPicture", GameRun.Screen);
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Ionic.Zip;
+using UnityEngine;
+using Xunit;
+
+// M2 Open a pack, M3 Browse a showcase.
+public class PackPageTests
+{
+    const string Options = "UI Root/Menu/Preview Options/";
+    const string Showcase = "Page_JuicyFruits/Page Scroller/Page Scroller Content/";
+
+    static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+    [Fact]
+    public void TileOpensPreviewOfPaidPackAndBackClosesIt()
+    {
+        GameRun.Start();
+        GameRun.Click("Back Button");
+        FrameLoop.Run(1f);
+        GameRun.Click("Package Castles");
+        FrameLoop.Run(1f);
+        Assert.Contains("Page_Castles/Preview Scroller/Preview Scroller Content\n    Preview Image *\n      Image <0 256x192>", GameRun.Screen);
+        Assert.True(Shown(Options + "Try/Download") && Shown(Options + "Try/Purchase"));
+        GameRun.Click("Back Button");
+        FrameLoop.Run(1f);
+        Assert.DoesNotContain("Page_Castles", GameRun.Screen);
+    }
+
+    [Fact]
+    public void PreviewOptionsFollowPackState()
+    {
+        GameRun.Start();
+        Open("Flashes");
+        Assert.True(Shown(Options + "Download") && GameObject.Find(Options + "Download").GetComponent<UIButton>().isEnabled);
+        Assert.False(Shown(Options + "Try") || Shown(Options + "Purchase"));
+        Open("Gardens");
+        Assert.True(Shown(Options + "Purchase"));
+        Assert.False(Shown(Options + "Try") || Shown(Options + "Download"));
+        Open("Castles");
+        Assert.True(Shown(Options + "Try"));
+        Assert.False(Shown(Options + "Purchase") || Shown(Options + "Download"));
+    }
+
+    [Fact]
+    public void BackFromFreePackAsksForInterstitialPaidDoesNot()
+    {
+        GameRun.Start();
+        Assert.Contains("interstitial requested", Back());
+        Open("Castles");
+        Assert.DoesNotContain("interstitial requested", Back());
+    }
+
+    [Fact]
+    public void DownloadedPackOpensAsShowcaseWithGameButtons()
+    {
+        GameRun.Start();
+        Download();
+        Open("Castles");
+        Open("JuicyFruits");
+        string screen = GameRun.Screen;
+        Assert.Contains("Pages/Page_JuicyFruits/Page Scroller/Page Scroller Content\n    Picture *\n      Image <0 1024x768>", screen);
+        Assert.Contains("Image Options\n    New Game *", screen);
+        Assert.IsType<ShowcasePageBehaviour>(UIManager.Instance.ActivePage);
+    }
+
+    [Fact]
+    public void PreviewGridTileJumpsToItsPicture()
+    {
+        GameRun.Start();
+        Download();
+        GameRun.Click("Preview Grid Button");
+        FrameLoop.Run(1f);
+        Assert.Contains("Preview_JuicyFruits/Preview Scroller/Preview Scroller Content\n      Preview Image *", GameRun.Screen);
+        GameRun.Click("Preview_JuicyFruits/Preview Scroller/Preview Scroller Content/Preview Image#3");
+        FrameLoop.Run(1f);
+        Assert.Equal(3, GameObject.Find("Page_JuicyFruits/Page Scroller").GetComponent<ScrollHorizontalSnap>().CurrentScreen);
+        Assert.Equal(2, GameState.GetIndex());
+    }
+
+    [Fact]
+    public void TexturesLoadOnlyNearTheCurrentPicture()
+    {
+        GameRun.StartEdited(json =>
+        {
+            JsonNode root = JsonNode.Parse(json);
+            JsonArray pictures = root["packs"][0]["pictures"].AsArray();
+            using (ZipFile zip = ZipFile.Read(Path.Combine(GameRun.Folder, "server", "packs", "JuicyFruits", "pack.zip")))
+            {
+                for (int i = 3; i < 6; i++)
+                {
+                    zip.AddEntry(i + ".png", Host.SampleContent.Png(1024, 768));
+                    zip.AddEntry("covers/" + i + ".png", Host.SampleContent.Png(256, 192));
+                    pictures.Add(new JsonObject { ["filename"] = i + ".png", ["description"] = "Juicy " + i, ["free"] = false });
+                }
+                zip.Save();
+            }
+            return root.ToJsonString();
+        });
+        Download();
+        Assert.Contains("Image <2 1024x768>\n    Picture *\n      Loading \"Loading...\"", GameRun.Screen);
+        Assert.DoesNotContain("Image <3 1024x768>", GameRun.Screen);
+        GameRun.Click("Preview Grid Button");
+        FrameLoop.Run(1f);
+        GameRun.Click("Preview_JuicyFruits/Preview Scroller/Preview Scroller Content/Preview Image#6");
+        FrameLoop.Run(1f);
+        string screen = GameRun.Screen;
+        Assert.Contains("Page Scroller Content\n      Picture *\n        Loading \"Loading...\"", screen);
+        Assert.Contains("Image <5 1024x768>", screen);
+        Assert.DoesNotContain("Image <0 1024x768>", screen);
+    }
+
+    [Fact]
+    public void GameButtonsAndIconsFollowSavedStatusPerModeAndRotation()
+    {
+        GameRun.Start();
+        Download();
+        Save(0, 3, true, false);
+        Save(0, 5, false, true);
+        GameRun.Restart();
+        Open("JuicyFruits");
+        Assert.True(Shown("Image Options/New Game") && !Shown("Image Options/Continue"));
+        GameRun.Click("Tablet Numbers/Mode 4");
+        Assert.Equal(3, GameState.Mode);
+        Assert.True(Shown("Image Options/Continue") && !Shown("Image Options/New Game"));
+        Assert.True(GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
+        Assert.Equal(1f, GameObject.Find("Image Options/Rotation").GetComponent<UISlider>().value);
+        // Another rotation than the saved one offers a new game.
+        GameObject.Find("Image Options/Rotation").GetComponent<UISlider>().value = 0f;
+        Assert.True(Shown("Image Options/New Game") && !Shown("Image Options/Continue"));
+        GameRun.Click("Tablet Numbers/Mode 6");
+        Assert.True(Shown("Image Options/Restart") && !Shown("Image Options/Continue"));
+        Assert.True(GameObject.Find("Difficulty/Completed").GetComponent<UI2DSprite>().enabled);
+        Assert.False(GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
+    }
+
+    internal static void Download()
+    {
+        GameRun.Click(Options + "Download");
+        FrameLoop.Run(4f);
+    }
+
+    internal static void Open(string pack)
+    {
+        if (UIManager.Instance.ActivePage != null && GameObject.Find("Back Button") != null) GameRun.Click("Back Button");
+        FrameLoop.Run(1f);
+        GameRun.Click("Package " + pack);
+        FrameLoop.Run(1f);
+    }
+
+    internal static void Save(int image, int mode, bool rotation, bool completed)
+    {
+        SaveGameManager.state = new SavedGameFile { packageCode = "JuicyFruits", image = image, difficulty = mode, rotation = rotation, completed = completed, duration = 99 };
+        SaveGameManager.Save();
+    }
+
+    static string Back()
+    {
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { GameRun.Click("Back Button"); FrameLoop.Run(1f); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+}
