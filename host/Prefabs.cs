@@ -49,8 +49,9 @@ GameScene.AdsInfoTextLabelInFreePackage=Free pack";
         {
             GameObject tile = N("Package", null, typeof(UIWidget), typeof(BoxCollider), typeof(UIButton), typeof(PackageBehavior));
             GameObject status = N("Status", tile, typeof(PackageStatusBehaviour));
-            status.C<PackageStatusBehaviour>().F("downloadableIcon", N("Download Icon", status, typeof(UI2DSprite)).C<UI2DSprite>(),
-                "purchasableIcon", N("Purchase Icon", status, typeof(UI2DSprite)).C<UI2DSprite>(), "costText", L("Cost", status));
+            GameObject downloadIcon = N("Download Icon", status, typeof(UI2DSprite)), purchaseIcon = N("Purchase Icon", status, typeof(UI2DSprite));
+            status.C<PackageStatusBehaviour>().F("downloadableIcon", downloadIcon.C<UI2DSprite>(),
+                "purchasableIcon", purchaseIcon.C<UI2DSprite>(), "costText", L("Cost", purchaseIcon));
             var package = tile.C<PackageBehavior>();
             package.F("text", L("Name", tile), "packageCoverImage", N("Cover", tile, typeof(UITexture)).C<UITexture>(),
                 "border", N("Border", tile, typeof(UI2DSprite)).C<UI2DSprite>(), "_ribbonImage", N("Ribbon", tile, typeof(UITexture)).C<UITexture>(), "_status", status.C<PackageStatusBehaviour>());

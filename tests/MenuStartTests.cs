@@ -17,7 +17,7 @@ public class MenuStartTests
         Assert.Contains("Name \"[b]MAIN\"", screen);
         Assert.Contains("Name \"[b]OFFERS\"", screen);
         Assert.Matches("Package JuicyFruits \\*\\n +Name \"Juicy Fruits\"\\n +Cover <JuicyFruits_cover 256x256>\\n.*\\n +Status/Download Icon", screen);
-        Assert.Matches("Package Castles \\*\\n +Name \"Castles\"\\n(.*\\n){3} +Purchase Icon \\(sprite\\)\\n +Cost \"\\$0.99\"", screen);
+        Assert.Matches("Package Castles \\*\\n +Name \"Castles\"\\n(.*\\n){2} +Status/Purchase Icon \\(sprite\\)\\n +Cost \"\\$0.99\"", screen);
         Assert.Contains("Cost \"500 coins\"", screen);
         Assert.Contains("Special Grid/Package MyImages", screen);
         Assert.DoesNotContain("Package Started", screen);
