@@ -36,12 +36,6 @@ namespace SmartLocalization
 			Load(DefaultLanguage);
 		}
 
-		public void ChangeLanguage(string languageCode)
-		{
-			Load(languageCode);
-			if (OnChangeLanguage != null) OnChangeLanguage(this);
-		}
-
 		void Load(string languageCode)
 		{
 			CurrentlyLoadedLanguage = languageCode;

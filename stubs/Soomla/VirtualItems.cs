@@ -112,8 +112,6 @@ namespace Soomla.Store
 		public string ProductId;
 		public double Price;
 		public string MarketPriceAndCurrency;
-		public string MarketTitle;
-		public string MarketDescription;
 
 		public MarketItem(string productId, double price)
 		{

@@ -43,7 +43,6 @@ public class AnimationState
     public bool enabled;
     public WrapMode wrapMode;
     public float length => clip.length;
-    public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
 }
 
 public sealed class Animation : Behaviour, IEnumerable

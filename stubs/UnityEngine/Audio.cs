@@ -40,7 +40,6 @@ public class AudioSource : Behaviour
     public void Play() { playing = true; pausedAt = -1f; startedAt = Time.time; }
     public void Stop() { playing = false; pausedAt = -1f; }
     public void Pause() { if (isPlaying) pausedAt = Time.time; }
-    public void UnPause() { if (pausedAt >= 0f) { startedAt += Time.time - pausedAt; pausedAt = -1f; } }
     public void PlayOneShot(AudioClip clip) { }
     public void PlayOneShot(AudioClip clip, float volumeScale) { }
 }

@@ -17,7 +17,6 @@ public static class Time
     public static float realtimeSinceStartup { get; internal set; }
     public static float timeSinceLevelLoad { get; internal set; }
     public static int frameCount { get; internal set; }
-    public static float timeScale { get; set; } = 1f;
 }
 
 public static class FrameLoop

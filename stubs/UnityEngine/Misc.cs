@@ -11,12 +11,10 @@ namespace UnityEngine;
 public static class Debug
 {
     public static void Log(object message) => Console.WriteLine(message);
-    public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
     public static void LogError(object message) => Console.WriteLine("Error: " + message);
     public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
 
 public struct Touch
@@ -25,14 +23,12 @@ public struct Touch
     public Vector2 position { get; set; }
     public Vector2 deltaPosition { get; set; }
     public float deltaTime { get; set; }
-    public int tapCount { get; set; }
-    public TouchPhase phase { get; set; }
 }
 
 // Host sets the state before a frame; touches, presses and releases are cleared after the frame.
 public static class Input
 {
-    private static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+    private static readonly bool[] held = new bool[3], down = new bool[3];
     private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
     public static Vector3 mousePosition { get; set; }
@@ -41,17 +37,15 @@ public static class Input
     public static int touchCount => touches.Length;
     public static Touch GetTouch(int index) => touches[index];
 
-    public static bool GetMouseButton(int button) => held[button];
     public static bool GetMouseButtonDown(int button) => down[button];
-    public static bool GetMouseButtonUp(int button) => up[button];
     public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
-    // Host: presses (true) or releases (false) a mouse button; Down/Up report it for the next frame.
+    // Host: presses (true) or releases (false) a mouse button; a press is reported for the next frame.
     public static void SetMouseButton(int button, bool pressed)
     {
         if (held[button] == pressed) return;
         held[button] = pressed;
-        (pressed ? down : up)[button] = true;
+        if (pressed) down[button] = true;
     }
 
     // Host: GetKeyDown(key) is true for the next frame.
@@ -59,7 +53,7 @@ public static class Input
 
     internal static void EndFrame()
     {
-        Array.Clear(down, 0, 3); Array.Clear(up, 0, 3);
+        Array.Clear(down, 0, 3);
         keysDown.Clear();
         touches = new Touch[0];
     }
@@ -68,7 +62,6 @@ public static class Input
 }
 
 public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 public static class Application
 {
@@ -98,9 +91,7 @@ public static class Application
 
     public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
     public static string version { get; set; } = "1.0";
-    public static bool isEditor => false;
     public static int targetFrameRate { get; set; } = -1;
-    public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
     public static void Quit() => Console.WriteLine("Quit");
 }
@@ -136,8 +127,6 @@ public static class PlayerPrefs
     public static void SetFloat(string key, float value) => Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture));
     public static void SetString(string key, string value) => Set(key, "s", value);
     public static bool HasKey(string key) => Prefs.ContainsKey(key);
-    public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-    public static void DeleteAll() { Prefs.Clear(); Save(); }
 
     public static void Save()
     {

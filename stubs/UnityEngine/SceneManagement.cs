@@ -27,7 +27,6 @@ public static class SceneManager
 
     public static Scene GetActiveScene() => active;
 
-    public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
 
     // The load happens at the start of the next frame.
     public static AsyncOperation LoadSceneAsync(string sceneName)
