@@ -8,21 +8,9 @@ using Xunit;
 // A game started as a user starts one (the reopened pack's page: Download, New Game), and drops of pieces.
 static class InGame
 {
-    // GameRun.Start on a fresh Content: GameRun.Fresh restores the Content object that its first call built (reported).
-    public static void Boot(Func<string, string> editContent = null)
-    {
-        GameRun.Fresh();
-        typeof(DLC.Content).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        string server = Host.SampleContent.Write(Path.Combine(GameRun.Folder, "server")), file = Path.Combine(server, "content.json");
-        if (editContent != null) File.WriteAllText(file, editContent(File.ReadAllText(file)));
-        Host.Scenes.RegisterAll(Application.persistentDataPath, Application.streamingAssetsPath, server);
-        FrameLoop.Step(0.1f);
-        FrameLoop.Run(6);
-    }
-
     public static void Start(int mode = -1)
     {
-        Boot();
+        GameRun.Start();
         GameRun.Click("Download");
         FrameLoop.Run(4);
         if (mode >= 0) GameState.Mode = mode;
@@ -157,7 +145,7 @@ public class AssembleScreenTests
     [Fact]
     public void TimerLabelAndProgressReporterFollowTheGame()
     {
-        InGame.Boot();
+        GameRun.Start();
         GameRun.Click("Download");
         FrameLoop.Run(4);
         GameRun.Click("New Game");

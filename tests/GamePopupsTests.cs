@@ -54,7 +54,7 @@ public class GamePopupsTests
             "\"cost\":\"$0.99\",\"date_from\":\"" + DateTime.Now.AddDays(-1).ToString(day) + "\",\"date_to\":\"" + DateTime.Now.AddDays(2).ToString(day) + "\"," +
             "\"pictures\":[{\"filename\":\"0.png\",\"description\":\"Daily\",\"free\":false,\"date_from\":\"" + DateTime.Now.ToString(day) +
             "\",\"date_to\":\"" + pictureEnds.ToString(time) + "\"}]}";
-        InGame.Boot(json => json.Replace("\"packs\": [\n    ", "\"packs\": [\n    " + daily + ",\n    ")
+        GameRun.StartEdited(json => json.Replace("\"packs\": [\n    ", "\"packs\": [\n    " + daily + ",\n    ")
             .Replace("\"packs\":[\"JuicyFruits\"", "\"packs\":[\"Daily\",\"JuicyFruits\"")
             .Replace("\"trading_items\": [\n    ", "\"trading_items\": [\n    {\"item_id\":\"puzzles.iotd.daily\",\"product_id\":\"puzzles.iotd.daily\",\"name\":\"Daily\",\"market\":true,\"price\":0.99},\n    "));
         GameRun.Click("Back Button");

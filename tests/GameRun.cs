@@ -66,12 +66,10 @@ public static class GameRun
         FrameLoop.Run(seconds);
     }
 
-    // As Start, on the sample content with its content.json changed by edit, read anew from the server
-    // (Fresh hands back the Content object a static constructor built at its first capture, with its fetch time).
+    // As Start, on the sample content with its content.json changed by edit.
     public static void StartEdited(Func<string, string> edit, float seconds = 6f)
     {
         Fresh();
-        typeof(DLC.Content).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         string server = Host.SampleContent.Write(Path.Combine(Folder, "server"));
         string json = Path.Combine(server, "content.json");
         File.WriteAllText(json, edit(File.ReadAllText(json)));
