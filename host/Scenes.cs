@@ -49,7 +49,7 @@ namespace Host
 
         static GameObject UiRoot(string cameraName = "Camera")
         {
-            GameObject root = N("UI Root", null, typeof(UIRoot));
+            GameObject root = N("UI Root", null, typeof(RectTransform), typeof(UIRoot));
             GameObject cam = N(cameraName, root, typeof(Camera), typeof(UICamera));
             cam.tag = "MainCamera";
             return root;
@@ -77,8 +77,10 @@ namespace Host
 
             GameObject special = N("Special Panel", menu, typeof(UIWidget), typeof(SpecialPackagesBehavior));
             Anim(special, Clip("ShowSpecialPackagesPanel"), Clip("HideSpecialPackagesPanel"));
-            Btn("Show Button", special, special.C<SpecialPackagesBehavior>(), "OnShowSpecialPackagesButtonClick");
-            special.C<SpecialPackagesBehavior>().F("ButtonShowPanelNotPressedSprite", Spr("show_panel"), "ButtonShowPanelPressedSprite", Spr("show_panel_pressed"),
+            GameObject show = N("Show Button", special, typeof(UI2DSprite), typeof(BoxCollider), typeof(UIButton));
+            Wire(show, special.C<SpecialPackagesBehavior>(), "OnShowSpecialPackagesButtonClick");
+            show.C<UIButton>().normalSprite2D = Spr("show_panel");
+            special.C<SpecialPackagesBehavior>().F("ButtonShowPanelNotPressedSprite", show.C<UIButton>().normalSprite2D, "ButtonShowPanelPressedSprite", Spr("show_panel_pressed"),
                 "ButtonHidePanelNotPressedSprite", Spr("hide_panel"), "ButtonHidePanelPressedSprite", Spr("hide_panel_pressed"));
             GameObject specialGrid = N("Special Grid", special, typeof(UIGrid), typeof(UIWidget));
             GameObject pages = N("Pages", menu, typeof(UIWidget));
@@ -93,7 +95,7 @@ namespace Host
             rotation.C<UISlider>().foregroundWidget = N("Foreground", rotation, typeof(UISprite)).C<UISprite>();
             buttons.RotationSlider = rotation.C<RotationSlider>();
             GameObject difficulty = N("Difficulty", options, typeof(UIWidget), typeof(PuzzleDifficultySlider));
-            var slider = N("Slider", difficulty, typeof(UISlider)).C<UISlider>();
+            var slider = N("Slider", difficulty, typeof(UISlider), typeof(BoxCollider)).C<UISlider>();
             slider.foregroundWidget = N("Foreground", slider.gameObject, typeof(UISprite)).C<UISprite>();
             difficulty.C<PuzzleDifficultySlider>().F("slider", slider, "TabletNumbersHolder", Numbers("Tablet Numbers", difficulty, 10),
                 "PhoneNumbersHolder", Numbers("Phone Numbers", difficulty, 5, false), "iconCompleted", N("Completed", difficulty, typeof(UI2DSprite)).C<UI2DSprite>(),
@@ -195,7 +197,8 @@ namespace Host
             for (int i = 1; i <= count; i++)
             {
                 GameObject t = N("Mode " + i, holder, typeof(UIToggle), typeof(UILabel), typeof(BoxCollider), typeof(ModeToggleBehavior));
-                t.C<UILabel>().text = (i * 4 * i * 3).ToString();
+                t.C<UILabel>().text = PuzzleGrid.Count(i - 1).ToString();
+                t.C<UIToggle>().group = count;
                 t.C<ModeToggleBehavior>().mode = i - 1;
                 N("Alpha", t, typeof(UIWidget), typeof(AnimatedAlpha));
             }
@@ -213,6 +216,9 @@ namespace Host
         {
             GameObject root = UiRoot();
             root.C<UIRoot>().transform.Find("Camera").GetComponent<Camera>().orthographicSize = 1f;
+            // The screen in world units, as the camera of orthographic size 1 sees it.
+            var screen = (RectTransform)root.transform;
+            screen.sizeDelta = new Vector2(2f * Screen.width / Screen.height, 2f);
             GameObject services = N("Services", root, typeof(ServiceLocator));
             services.C<ServiceLocator>().F("MainCamera", root.C<UIRoot>().transform.Find("Camera").GetComponent<Camera>(),
                 "GameCamera", Cam("GameCamera", root), "OverlayCamera", Cam("OverlayCamera", root), "root", root.C<UIRoot>());
@@ -238,8 +244,11 @@ namespace Host
             puzzle.C<Puzzle>().F("containerField", pieces.transform, "containerFilter", filterTray.transform, "containerScroller", tray.transform,
                 "scrollerScrollView", scroller.C<UIScrollView>(), "hint", hint.C<BackgroundHint>(), "piecesFilter", puzzle.C<PiecesFilter>(),
                 "progressReporter", progress.C<ProgressReporterBehaviour>(), "btnOpenMenu", menuButton);
-            GameObject preview = N("Preview Window", root, typeof(UIWidget), typeof(ShowPreview));
+            GameObject preview = N("Preview Window", root, typeof(RectTransform), typeof(UIWidget), typeof(BoxCollider), typeof(ShowPreview), typeof(DragPreview));
             preview.C<UIWidget>().alpha = 0f;
+            var window = (RectTransform)preview.transform;
+            window.sizeDelta = new Vector2(0.8f, 0.6f);
+            preview.C<DragPreview>().F("WindowDrag", window, "Parent", screen, "Interect", window);
             var show = preview.C<ShowPreview>();
             show.SizePrevWin = N("Size", preview, typeof(UIWidget), typeof(SizePreviewWindow)).C<SizePreviewWindow>().Auto();
             Btn("Close Preview", preview, show, "CloseButtonPreview");
@@ -254,7 +263,6 @@ namespace Host
             // Wired to the tap, not onChange: ButtonCompleteBehavior.Awake flips the toggle, which must not hide the board.
             GameObject whole = Btn("Whole Picture", root, null, null, typeof(UIToggle), typeof(ButtonCompleteBehavior));
             Wire(whole, whole.C<ButtonCompleteBehavior>(), "ChangeStatePicture");
-            N("Drag Preview", root, typeof(RectTransform), typeof(DragPreview)).C<DragPreview>().Auto();
             N("Ads Frame", root, typeof(RectTransform), typeof(UIWidget), typeof(RectTransformChanger));
         }
 

@@ -18,14 +18,12 @@ static class InGame
         FrameLoop.Run(4);
     }
 
-    // A drag as Draggable takes it: press, one drag by the way to the target, release.
+    // A drag by the way to the target; a piece taken from its tray enters the field at PuzzleGrid.Entry.
     public static void Drop(PuzzlePiece piece, Vector3 target)
     {
         GameObject go = piece.draggable.gameObject;
-        Vector3 from = piece.onField ? go.transform.localPosition : PuzzleGrid.Entry;
-        go.SendMessage("OnPress", true);
-        go.SendMessage("OnDrag", (Vector2)(target - from));
-        go.SendMessage("OnPress", false);
+        Vector3 way = target - (piece.onField ? go.transform.localPosition : PuzzleGrid.Entry);
+        GameRun.Drag(go.name, way.x, way.y);
     }
 
     public static void Solve()
@@ -123,6 +121,12 @@ public class AssembleScreenTests
         Assert.Contains("_preview <0 1024x768>", GameRun.Screen);
         UITexture preview = GameObject.Find("_preview").GetComponent<UITexture>();
         Assert.Equal(preview.width * 3 / 4, preview.height);
+        // Dragged by its frame; let go wholly off the screen, it comes back to the edge.
+        Transform window = GameObject.Find("Preview Window").transform;
+        GameRun.Drag("Preview Window", 96f, 0f);
+        Assert.Equal(0.25f, window.position.x, 3);
+        GameRun.Drag("Preview Window", -2000f, 0f);
+        Assert.Equal(-4f / 3f - 0.4f, window.position.x, 3);
         GameRun.Click("Close Preview");
         Assert.DoesNotContain("Preview Window", GameRun.Screen);
     }
@@ -164,8 +168,8 @@ public class AssembleScreenTests
     public void PinchZoomAndPanOnlyInHighModesWithNoAds()
     {
         InGame.Start();
-        Pinch();
-        Pan(new Vector2(10f, 0f));
+        GameRun.Pinch("Field", 1.2f);
+        GameRun.Drag("Field", 10f, 0f);
         Transform game = GameObject.Find("GameCamera").transform;
         Assert.Equal(1f, game.GetComponent<Camera>().orthographicSize);
         Assert.Equal(Vector3.zero, game.localPosition);
@@ -176,25 +180,11 @@ public class AssembleScreenTests
         finally { Soomla.Store.SoomlaStore.SimulateMarketPurchaseSuccess = false; }
         FrameLoop.Run(6);
         Assert.Equal(192, Puzzle.Instance.Size);
-        Pinch();
-        Pan(new Vector2(10f, 0f));
+        GameRun.Pinch("Field", 1.2f);                           // 40 px further apart
         game = GameObject.Find("GameCamera").transform;
         Assert.Equal(0.76f, game.GetComponent<Camera>().orthographicSize, 3);
-        Assert.Equal(-7.6f, game.localPosition.x, 3);
-    }
-
-    // Two fingers 40 px further apart than a frame before.
-    static void Pinch()
-    {
-        Input.touches = new[] { new Touch { position = new Vector2(100, 100), deltaPosition = new Vector2(-20, 0) },
-            new Touch { position = new Vector2(300, 100), deltaPosition = new Vector2(20, 0) } };
-        FrameLoop.Step(0.1f);
-        FrameLoop.Step(0.1f);
-    }
-
-    static void Pan(Vector2 delta)
-    {
-        GameObject.Find("Field").SendMessage("OnDrag", delta);
-        FrameLoop.Step(0.1f);
+        float x = game.localPosition.x;
+        GameRun.Drag("Field", 10f, 0f);
+        Assert.Equal(x - 7.6f, game.localPosition.x, 2);
     }
 }

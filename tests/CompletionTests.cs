@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Statistics;
 using Store.Utils;
 using UnityEngine;
@@ -26,8 +25,8 @@ public class CompletionTests
         int coins = StoreHelper.GetCurrencyCoinsCount();
         int reward = EconomicsManager.GetClaimableCoinsRewardForMode("JuicyFruits", 0, GameState.Mode, false);
         int piggy = EconomicsManager.GetPiggyRewardForMode("JuicyFruits", 0, GameState.Mode, false);
-        FrameLoop.Run(20);
-        InGame.Solve();
+        FrameLoop.Run(5);
+        InGame.Solve();                                          // 20 drags of 0.7 s
         string time = Statistics.GetGameDurationFormatted();
         FrameLoop.Run(5);
         string screen = GameRun.Screen;
@@ -92,7 +91,7 @@ public class CompletionTests
     public void FinishScreenTogglesBoardSetsWallpaperSharesAndExits()
     {
         InGame.Start();
-        NavigationController.PushViewControllerPopUp(new FinishGameViewController());
+        GameRun.Show("FinishGameViewController");
         Transform field = Puzzle.Instance.containerField;
         GameRun.Click("FINISH_GAME_VIEW/btnUpdatePuzzle");
         Assert.False(field.gameObject.activeSelf);

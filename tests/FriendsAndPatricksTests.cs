@@ -1,6 +1,4 @@
 using System;
-using Assets.Scripts.Shared.Engine.UI;
-using Game.UI;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +8,7 @@ public class FriendsAndPatricksTests
     public void FriendsScreenOpenedByHostListsNoFriendsAndClosesByItsBackButtonOrDeviceBack()
     {
         GameRun.Start();
-        NavigationController.PushViewController(new FriendsViewController());
+        GameRun.Show("FriendsViewController");
         FrameLoop.Run(1);
         Assert.Contains("FRIENDS_VIEW", GameRun.Screen);
         Assert.Equal(0, GameObject.Find("FRIENDS_VIEW/friendsList/Scroll/Grid").transform.childCount);
@@ -18,7 +16,7 @@ public class FriendsAndPatricksTests
         FrameLoop.Run(1);
         Assert.DoesNotContain("FRIENDS_VIEW", GameRun.Screen);
 
-        NavigationController.PushViewController(new FriendsViewController());
+        GameRun.Show("FriendsViewController");
         FrameLoop.Run(1);
         Input.SetKeyDown(KeyCode.Escape);
         FrameLoop.Run(1);

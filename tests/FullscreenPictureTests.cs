@@ -68,32 +68,20 @@ public class FullscreenPictureTests
         int min = image.height;
         Vector3 start = image.transform.position;
 
-        Pinch(2f);
-        Assert.Equal(min + 60, image.height);
-        Pinch(1000f);
-        Assert.Equal(1916, image.height);
-        FrameLoop.Step(0.1f);
+        GameRun.Pinch(Image, 1.05f);                            // 2 px further apart in each of 5 frames
+        Assert.Equal(min + 5 * 60, image.height);
         Assert.True(image.GetComponent<UIDragObject>().enabled);
+        GameRun.Pinch(Image, 10f);
+        Assert.Equal(1916, image.height);
 
         image.transform.position = start + new Vector3(5f, 5f, 0f);
-        Pinch(-5000f);
+        GameRun.Pinch(Image, 0.01f);
         Assert.Equal(min, image.height);
         Assert.False(image.GetComponent<UIDragObject>().enabled);
-        FrameLoop.Step(0.1f);
         Assert.Equal(start, image.transform.position);
     }
 
-    // Two fingers that moved apart by spread pixels (closer when negative) in this frame.
-    static void Pinch(float spread)
-    {
-        float now = 3000f + spread / 2f;
-        Input.touches = new[]
-        {
-            new Touch { fingerId = 0, position = new Vector2(-now, 0f), deltaPosition = new Vector2(-spread / 2f, 0f) },
-            new Touch { fingerId = 1, position = new Vector2(now, 0f), deltaPosition = new Vector2(spread / 2f, 0f) },
-        };
-        FrameLoop.Step(0.1f);
-    }
+    const string Image = "FullscreenDisplayPicture/Picture Holder/Panel/Image";
 
     [Fact]
     public void PurchaseButtonBuysPackAndCloses()

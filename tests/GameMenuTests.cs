@@ -123,7 +123,8 @@ public class GameMenuTests
         Assert.False(SaveGameManager.state.filterEnabled);
         Assert.Equal(6, puzzle.containerScroller.childCount);
         OpenMenu();
-        Assert.False(GameObject.Find("GAME_MENU/btnCornerPieces").GetComponent<BoxCollider2D>().enabled);
+        Assert.Contains("btnCornerPieces (disabled)", GameRun.Screen);
+        Assert.False(Host.Program.Click("GAME_MENU/btnCornerPieces"));
         Assert.Contains("iconCornerFilterEnabled", GameRun.Screen);
     }
 }

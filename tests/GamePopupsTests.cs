@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using Assets.Scripts.Shared.Engine.UI;
-using Game.UI;
 using Store.Utils;
 using UnityEngine;
 using Xunit;
@@ -11,8 +9,7 @@ public class GamePopupsTests
 {
     static void OpenMagnets()
     {
-        NavigationController.PushViewControllerPopUp(new MagnetViewController());
-        FrameLoop.Step(0.1f);
+        GameRun.Show("MagnetViewController");
     }
 
     [Fact]
@@ -23,7 +20,7 @@ public class GamePopupsTests
         Soomla.Store.StoreInventory.GiveItem("puzzle.currency.coin", coins - StoreHelper.GetCurrencyCoinsCount());
         OpenMagnets();
         Assert.Contains("MaxValueLabel \"20\"", GameRun.Screen);
-        GameObject.Find("MAGNET_VIEW/slider").GetComponent<UISlider>().value = 1f;
+        GameRun.Slide("MAGNET_VIEW/slider", 1f);
         Assert.Contains("MagnetCountLabel \"20\"", GameRun.Screen);
         Assert.Contains("MagnetCostLabel \"" + 20 * cost + "\"", GameRun.Screen);
         GameRun.Click("MAGNET_VIEW/btnBuyMagnet");
@@ -37,7 +34,7 @@ public class GamePopupsTests
         GameRun.Click("MAGNET_VIEW/btnBuyMagnet");              // the slider untouched: one
         Assert.Equal(magnets + 21, StoreHelper.CurrencyMagnetCount);
         OpenMagnets();
-        GameObject.Find("MAGNET_VIEW/slider").GetComponent<UISlider>().value = 1f;
+        GameRun.Slide("MAGNET_VIEW/slider", 1f);
         Assert.Contains("MagnetCountLabel \"1\"", GameRun.Screen);
         GameRun.Click("MAGNET_VIEW/Overlay");
         Assert.DoesNotContain("MAGNET_VIEW", GameRun.Screen);

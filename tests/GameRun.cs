@@ -96,18 +96,17 @@ public static class GameRun
         FrameLoop.Run(seconds);
     }
 
-    // A press held for the given game time, then released (the click command holds one frame).
-    public static void Hold(string path, float seconds)
-    {
-        GameObject go = GameObject.Find(path) ?? throw new InvalidOperationException("no active object at " + path);
-        Input.SetMouseButton(0, true); UICamera.Press(go); FrameLoop.Run(seconds);
-        Input.SetMouseButton(0, false); UICamera.Release(go); FrameLoop.Step(0.1f);
-    }
+    // The host's commands, as a user types them; each fails the test when nothing tappable is there.
+    public static void Click(string path) { Must(Host.Program.Click(path), path); }
+    public static void Hold(string path, float seconds) { Must(Host.Program.Hold(path, seconds), path); }
+    public static void Drag(string path, float dx, float dy) { Must(Host.Program.Drag(path, dx, dy), path); }
+    public static void Pinch(string path, float scale) { Must(Host.Program.Pinch(path, scale), path); }
+    public static void Slide(string path, float value) { Must(Host.Program.Slide(path, value), path); }
+    public static void Show(string name) { Must(Host.Program.Show(name), name); }
 
-    // A tap as the host's click command does it; fails the test when nothing active is there.
-    public static void Click(string path)
+    private static void Must(bool done, string what)
     {
-        if (!Host.Program.Click(path)) throw new InvalidOperationException("no active object at " + path);
+        if (!done) throw new InvalidOperationException("nothing to tap at " + what);
     }
 
     public static string Screen { get { return Host.Program.Screen(); } }

@@ -5,7 +5,7 @@ using Xunit;
 
 public class MenuWidgetsTests
 {
-    static string ShowButtonSprite { get { return GameObject.Find("Special Panel/Show Button").GetComponent<UIButton>().normalSprite2D.name; } }
+    static string ShowButtonSprite { get { return GameRun.Screen.Split("Show Button (")[1].Split(')')[0]; } }
 
     [Fact]
     public void SpecialPanelButtonTogglesAndPressElsewhereHides()
@@ -25,6 +25,7 @@ public class MenuWidgetsTests
     {
         GameRun.Start();
         Assert.DoesNotContain("Settings Window", GameRun.Screen);
+        Assert.False(Host.Program.Click("Settings Window/Close"));   // hidden: takes no tap
         GameRun.Click("Settings Button");
         Assert.Contains("Settings Window", GameRun.Screen);
         Assert.Equal(BackButtonHelper.BACK_BUTTON_STATE.CLOSE_UI_BOX, BackButtonHelper.CurrentState);

@@ -35,6 +35,8 @@ public class MusicSettingsTests
         GameRun.Start();
         GameRun.Click("Music Button");
         GameRun.Click("Music Player/Sound");
+        Assert.DoesNotContain("Music Player", GameRun.Screen);      // muting closes the player
+        GameRun.Click("Music Button");
         GameRun.Click("Music Player/Loop");
         Assert.True(MusicPlayer.Source.mute);
         Assert.True(MusicPlayer.Source.loop);
@@ -61,8 +63,8 @@ public class MusicSettingsTests
         GameRun.Click("GAME_MENU/btnSettings");
         FrameLoop.Run(1);
         Assert.Contains("SliderMusic =0.3", GameRun.Screen);
-        GameObject.Find("SettingsView/SliderMusic").GetComponent<UISlider>().value = 0.5f;
-        GameObject.Find("SettingsView/SliderSound").GetComponent<UISlider>().value = 0f;
+        GameRun.Slide("SettingsView/SliderMusic", 0.5f);
+        GameRun.Slide("SettingsView/SliderSound", 0f);
         Assert.Equal(0.5f, MusicPlayer.Source.volume);
         Assert.True(MusicPlayer.SoundsSource.mute);
 

@@ -9,11 +9,12 @@ public class MyImagesTests
         return new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 17, 8, (byte)(h >> 8), (byte)h, (byte)(w >> 8), (byte)w, 3, 1, 0x22, 0, 2, 0x11, 1, 3, 0x11, 1, 0xFF, 0xD9 };
     }
 
-    // What the platform's picker does: leaves the picture and tells the menu.
+    // A picture chosen in the device's photo picker (the host's gallery command).
     static void Pick(int w, int h)
     {
-        File.WriteAllBytes(MyImagesGallery.ChosenImagePath, Jpg(w, h));
-        GameObject.Find("UI Root/Menu").SendMessage("IsImageFromGalleryChosen", "true");
+        string file = Path.Combine(GameRun.Folder, "picked.jpg");
+        File.WriteAllBytes(file, Jpg(w, h));
+        Assert.True(Host.Program.Gallery(file));
         FrameLoop.Run(2);
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Ionic.Zip;
 using UnityEngine;
@@ -127,12 +128,15 @@ public class PackPageTests
         Assert.True(GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
         Assert.Equal(1f, GameObject.Find("Image Options/Rotation").GetComponent<UISlider>().value);
         // Another rotation than the saved one offers a new game.
-        GameObject.Find("Image Options/Rotation").GetComponent<UISlider>().value = 0f;
+        GameRun.Slide("Image Options/Rotation", 0f);
         Assert.True(Shown("Image Options/New Game") && !Shown("Image Options/Continue"));
         GameRun.Click("Tablet Numbers/Mode 6");
         Assert.True(Shown("Image Options/Restart") && !Shown("Image Options/Continue"));
         Assert.True(GameObject.Find("Difficulty/Completed").GetComponent<UI2DSprite>().enabled);
         Assert.False(GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
+        // The thumb slid to a step marks that step's toggle, and only it.
+        GameRun.Slide("Difficulty/Slider", 1f / 3f);
+        Assert.Equal(new[] { "Mode 4 \"48\" [x] *" }, Array.FindAll(GameRun.Screen.Split('\n'), l => l.Contains("Mode ") && l.Contains("[x]")).Select(l => l.Trim()));
     }
 
     internal static void Download()

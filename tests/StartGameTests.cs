@@ -13,6 +13,8 @@ public class StartGameTests
     {
         GameRun.Start();
         PackPageTests.Download();
+        GameRun.Click("Tablet Numbers/Mode 4");
+        Assert.Contains("Mode 4 \"48\" [x]", GameRun.Screen);
         GameRun.Click("New Game");
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
         FrameLoop.Run(0.2f);
@@ -21,9 +23,12 @@ public class StartGameTests
         Assert.Equal("game", SceneManager.GetActiveScene().name);
         string screen = GameRun.Screen;
         Assert.Contains("btnTimer *", screen);
-        Assert.Contains("HintImage <0 1024x768>", screen);
         Assert.True(GameState.isStartedNewGame);
         Assert.Equal("JuicyFruits", DLC.Content.LastUsed.PictureSetAlias);
+        FrameLoop.Run(3);
+        screen = GameRun.Screen;
+        Assert.Contains("HintImage <0 1024x768>", screen);
+        Assert.Contains("labelPiecesCount \"48\"", screen);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stands in for NGUI's EventDelegate, UIEventListener and UICamera (with Click for the host's taps).
+// Stands in for NGUI's EventDelegate, UIEventListener and UICamera (with Press, Drag and Release for the host's touches).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -115,11 +115,12 @@ public class UICamera : MonoBehaviour
 	}
 	// For the host: the press alone, so frames can pass before the release.
 	public static void Press(GameObject go) { if (go != null && go.activeInHierarchy) Press(go, true); }
-	// For the host: the release and the click that follows it.
-	public static void Release(GameObject go)
+	// For the host: the release and the click that follows it (none after a drag).
+	public static void Release(GameObject go, bool click = true)
 	{
 		if (go == null || !go.activeInHierarchy) return;
 		Press(go, false);
+		if (!click) return;
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		if (mLastClicked == go && Time.time - mLastClickTime < 0.35f)
 		{
@@ -131,6 +132,12 @@ public class UICamera : MonoBehaviour
 			mLastClicked = go;
 			mLastClickTime = Time.time;
 		}
+	}
+
+	// For the host: the pressed object dragged by delta screen pixels.
+	public static void Drag(GameObject go, Vector2 delta)
+	{
+		if (go != null && go.activeInHierarchy) go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static void Press(GameObject go, bool pressed)

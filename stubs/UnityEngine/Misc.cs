@@ -168,6 +168,14 @@ public class Camera : Behaviour
         Vector3 p = transform.position;
         return new Vector3(p.x + (position.x - r.x - r.width / 2f) * unit, p.y + (position.y - r.y - r.height / 2f) * unit, p.z + position.z);
     }
+
+    public Vector3 WorldToScreenPoint(Vector3 position)
+    {
+        Rect r = pixelRect;
+        float unit = orthographicSize / (r.height / 2f);
+        Vector3 p = transform.position;
+        return new Vector3(r.x + r.width / 2f + (position.x - p.x) / unit, r.y + r.height / 2f + (position.y - p.y) / unit, position.z - p.z);
+    }
 }
 
 public class Collider : Behaviour { }
