@@ -774,6 +774,7 @@ public class UIManager : MonoBehaviour
         else if (!item.CanAfford())
         {
             NGUITools.AddChild(PackageSelectorBuilder.sharedInstance.gameObject, PrefabsManager.LoadPrefab(PrefabsManager.PREFABS_FEATURES.CURRENCY_VIEW));
+            this.SetPurchaseButtonState(true);
         }
         else
         {

@@ -131,6 +131,7 @@ public class PurchaseTests
         GameRun.Click("Preview Options/Purchase");
         Wait(1);
         Assert.Contains("Get more coins", Part("CURRENCY_VIEW"));
+        Assert.Contains("Purchase *", Part("Preview Options"));
         Assert.Equal(499, StoreInventory.GetItemBalance(Coin));
         Assert.Equal(0, StoreInventory.GetItemBalance("puzzles.pack.gardens"));
         Assert.Contains("Purchase Icon", Part("Package Gardens"));
