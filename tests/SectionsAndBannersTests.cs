@@ -107,4 +107,22 @@ public class SectionsAndBannersTests
         Assert.DoesNotContain("Offers", screen);
         Assert.Null(GameObject.Find("Banner"));
     }
+
+    [Fact]
+    public void BundleBoughtWhileOneOfItsPacksDownloadsGetsItThenTheOther()
+    {
+        GameRun.Start();
+        GameRun.Click("Back Button");
+        FrameLoop.Run(2);
+        GameRun.Click("Banner");
+        FrameLoop.Run(1);
+        // A pack's download (as its Download button starts it) runs until the next frame, so the buy's click comes first.
+        ContentLoader.RequestArchive("Castles");
+        SoomlaStore.SimulateMarketPurchaseSuccess = true;
+        try { UICamera.Release(GameObject.Find("FULLSCREEN_BANNER_VIEW/btnBuy")); }
+        finally { SoomlaStore.SimulateMarketPurchaseSuccess = false; }
+        FrameLoop.Run(3);
+        Assert.Equal(PictureSetStatus.AVAILABLE, Content.GetPictureSet("Gardens").Status);
+        Assert.Contains("Page_Gardens", GameRun.Screen);
+    }
 }

@@ -133,11 +133,16 @@ namespace DLC
         }
 
         /// <summary>
-        /// Downloads and unpacks one pack for the bundle screen, reporting the download's progress.
+        /// Downloads and unpacks one pack for the bundle screen, reporting the download's progress;
+        /// a pack already downloading calls onComplete when its running download ends.
         /// </summary>
         public static List<DownloaderTask> RequestPictureSet(string alias, Action<float> onProgress, Action onComplete)
         {
             var tasks = new List<DownloaderTask>();
+            if (IsDownloading(alias))
+            {
+                _archives[alias].taskFinishedSucsess += delegate { onComplete(); };
+            }
             DownloaderTask task = DownloadArchive(Content.GetPictureSet(alias), onComplete);
             if (task != null)
             {
