@@ -2,8 +2,8 @@ using UnityEngine;
 using DLC;
 
 /// <summary>
-/// Fills a banners section with a banner per store banner and starts their rotation. A banners
-/// section without banners is hidden, as a pack section without packs is.
+/// Fills a banners section with a banner per store banner not yet bought and starts their
+/// rotation. A banners section without banners is hidden, as a pack section without packs is.
 /// </summary>
 public class BannerLayout
 {
@@ -21,7 +21,7 @@ public class BannerLayout
             return;
         }
 
-        foreach (StoreBanner banner in storeSection.Banners)
+        foreach (StoreBanner banner in storeSection.Banners.FindAll(item => !DLC.Purchases.GoodOldPuzzlesStore.isItemPurchased(item.ItemID)))
         {
             GameObject bannerObject = NGUITools.AddChild(section.itemsList.gameObject, _bannerPrefab);
             bannerObject.GetComponent<BannerBehaviour>().SetBannerProperties(banner);

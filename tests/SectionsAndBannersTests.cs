@@ -12,6 +12,8 @@ public class SectionsAndBannersTests
 
     static string Offers { get { string s = Flat; int i = s.IndexOf("Offers|"); return s.Substring(i, s.IndexOf("Name \"[b]OFFERS\"") - i); } }
 
+    static string[] BannerItems { get { return GameObject.Find("Offers/Scroll/Grid").GetComponentsInChildren<BannerBehaviour>().Select(b => b.ItemID).ToArray(); } }
+
     static void BuyWithMarket(string path)
     {
         SoomlaStore.SimulateMarketPurchaseSuccess = true;
@@ -56,8 +58,9 @@ public class SectionsAndBannersTests
         FrameLoop.Run(1);
 
         Assert.False(Content.GetPictureSet("Castles").CouldBePurchased);
-        Assert.Single(GameObject.Find("Offers/Scroll/Grid").GetComponentsInChildren<BannerBehaviour>());
-        Assert.Equal("puzzles.bundle.all", GameObject.Find("Offers/Scroll/Grid").GetComponentInChildren<BannerBehaviour>().ItemID);
+        Assert.Equal(new[] { "puzzles.bundle.all" }, BannerItems);
+        GameRun.Restart();
+        Assert.Equal(new[] { "puzzles.bundle.all" }, BannerItems);
     }
 
     [Fact]
