@@ -105,7 +105,7 @@ public sealed class EconomicsManager {
 
     private static bool IsPictureRewardGoesToPiggy(string alias, int index) {
         try {
-            var picture = Content.GetActivePictureSet().Pictures[index];
+            var picture = Content.GetPictureSet(alias).Pictures[index];
             var pack = Content.GetPictureSet(picture.PictureSetAlias);
             return pack.IsImageOfTheDay || pack.IsMyImages;
         } catch (System.Exception ex) {

@@ -37,15 +37,17 @@ public class EconomicsManagerTests
         Assert.Equal(16, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 1, 0, false));
     }
 
+    // The picture's own pack decides, whatever set is active (a Started or Completed page holds other packs' pictures).
     [Theory]
-    [InlineData("econ_day", "econ_day")]
-    [InlineData(Content.MY_IMAGES, Content.MY_IMAGES)]
-    [InlineData("missing", "econ_reg")]
-    public void PiggyPicturesPayMinimalCoinsAndTheRewardIntoThePiggyBank(string activeSet, string alias)
+    [InlineData("econ_reg", "econ_day", 4, 40)]
+    [InlineData(Content.MY_IMAGES, Content.MY_IMAGES, 4, 40)]
+    [InlineData("econ_reg", "missing", 4, 40)]
+    [InlineData("econ_day", "econ_reg", 40, 1)]
+    public void PiggyPicturesPayMinimalCoinsAndTheRewardIntoThePiggyBank(string activeSet, string alias, int coins, int piggy)
     {
         GameState.PictureSetAlias = activeSet;
-        Assert.Equal(4, EconomicsManager.GetClaimableCoinsRewardForMode(alias, 0, 1, false));
-        Assert.Equal(40, EconomicsManager.GetPiggyRewardForMode(alias, 0, 1, false));
+        Assert.Equal(coins, EconomicsManager.GetClaimableCoinsRewardForMode(alias, 0, 1, false));
+        Assert.Equal(piggy, EconomicsManager.GetPiggyRewardForMode(alias, 0, 1, false));
     }
 
     [Theory]
