@@ -77,6 +77,20 @@ public class StartGameTests
     }
 
     [Fact]
+    public void RestartOnAPictureOfTheCompletedPageStartsThatPicture()
+    {
+        GameRun.Start();
+        PackPageTests.Download();
+        PackPageTests.Save(1, 1, false, true);
+        GameRun.Restart();
+        PackPageTests.Open("Completed");
+        GameRun.Click("Restart");
+        FrameLoop.Run(1.5f);
+        Assert.Equal("game", SceneManager.GetActiveScene().name);
+        Assert.EndsWith("JuicyFruits/1.png", GameState.CurrentPicture.TexturePath);
+    }
+
+    [Fact]
     public void HeldTapOnCentredPictureStartsGameShortTapDoesNot()
     {
         GameRun.Start();

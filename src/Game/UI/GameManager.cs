@@ -88,7 +88,7 @@ namespace Game.UI
             GameState.SetIndex(Content.LastUsed.IndexInPictureSet);
             GiveMagnetToUser(Content.LastUsed);
 
-            if(Content.GetActivePictureSet().Alias == "Started") {
+            if(Content.GetActivePictureSet().Alias == "Started" || Content.GetActivePictureSet().Alias == "Completed") {
                 var pictures = Content.GetActivePictureSet().Pictures.ToList();
                 GameState.SetIndex(pictures.FindIndex(
                     (item) => {
