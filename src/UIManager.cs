@@ -1023,6 +1023,7 @@ public class UIManager : MonoBehaviour
             if ((page == null))
             {
                 page = PackageSelectorBuilder.sharedInstance.CreatePage<ShowcasePageBehaviour>(code).GetComponent<PageBehaviour>();
+                Game.UI.ThumbnailsBuilder.PreviewBuilded();
             }
             bool isNeedScrollAnimation = true;
             if (needMoveToEnd)
@@ -1046,6 +1047,7 @@ public class UIManager : MonoBehaviour
             {
                 page = PackageSelectorBuilder.sharedInstance.CreatePage<PreviewPageBehaviour>(code).GetComponent<PageBehaviour>();
                 ContentLoader.RequestAllCovers(Content.GetPictureSet(code));
+                Game.UI.ThumbnailsBuilder.PreviewBuilded();
             }
             UIManager.Instance.ShowPage(page);
         }

@@ -88,6 +88,30 @@ public class MenuStartTests
         Assert.Contains("Update available", GameRun.Screen);
     }
 
+    [Fact]
+    public void BackFromAMyImagesGameReopensMyImagesAndChecksTheAppVersion()
+    {
+        GameRun.StartEdited(json =>
+        {
+            Directory.CreateDirectory(MyImagesGallery.Folder);
+            File.WriteAllBytes(Path.Combine(MyImagesGallery.Folder, "1.jpg"), Host.SampleContent.Png(640, 480));
+            return json.Replace("\"obsolete_versions\": []", "\"obsolete_versions\": [\"" + Application.version + "\"]");
+        });
+        GameRun.Click("Back Button");
+        FrameLoop.Run(2);
+        GameRun.Click("Special Panel/Special Grid/Package MyImages");
+        FrameLoop.Run(2);
+        GameRun.Click("New Game");
+        FrameLoop.Run(4);
+        Assert.DoesNotContain("Update available", GameRun.Screen);
+        GameRun.Click("Menu Button");
+        FrameLoop.Run(2);
+        GameRun.Click("GAME_MENU/btnMenu");
+        FrameLoop.Run(8);
+        Assert.Equal("MyImages", UIManager.Instance.ActivePage.code);
+        Assert.Contains("Update available", GameRun.Screen);
+    }
+
     static void Save(string pack, int image, int mode, bool completed)
     {
         SaveGameManager.state = new SavedGameFile { packageCode = pack, image = image, difficulty = mode, completed = completed };
