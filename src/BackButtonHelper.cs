@@ -42,10 +42,10 @@ public class BackButtonHelper : MonoBehaviour
     public static void SetCurrentState(BACK_BUTTON_STATE state)
     {
         // Setting the same state again keeps the reserved one, so a box over a box still returns
-        // to the page.
+        // to the page; a state set while a box is open is the one the box returns to.
         if (state != _currentState)
         {
-            ReserveState = _currentState;
+            ReserveState = _currentState == BACK_BUTTON_STATE.CLOSE_UI_BOX ? state : _currentState;
         }
         CurrentState = state;
     }

@@ -42,6 +42,18 @@ public class MenuWidgetsTests
     }
 
     [Fact]
+    public void PackClosedUnderTheSettingsWindowLeavesBackOnTheMenuTop()
+    {
+        GameRun.Start();
+        GameRun.Click("Settings Button");
+        GameRun.Click("Back Button");
+        FrameLoop.Run(2);
+        GameRun.Click("Settings Window/Close");
+        Back();
+        Assert.Contains("Do you really want to quit game?", GameRun.Screen);
+    }
+
+    [Fact]
     public void BackOnMenuAsksBeforeQuittingNoKeepsAskingYesLeavesWithInterstitial()
     {
         GameRun.Start();
