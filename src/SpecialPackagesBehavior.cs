@@ -24,7 +24,7 @@ public class SpecialPackagesBehavior : MonoBehaviour
     SpecialPackagesGrid = GetComponentInChildren<UIGrid>();
     Animation = GetComponent<Animation>();
 
-    // The ClickHelpers added here are read every frame by CheckIsSpecialPanelPressed, so Start
+    // The ClickHelpers added here are read every frame by CheckIsSpecialPanelPressed, so Awake
     // must run before the first Update.
     ButtonShowSpecialPanel.gameObject.AddComponent<ClickHelper>();
     SpecialPackagesGrid.gameObject.AddComponent<ClickHelper>();
