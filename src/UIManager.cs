@@ -774,6 +774,7 @@ public class UIManager : MonoBehaviour
         else if (!item.CanAfford())
         {
             NGUITools.AddChild(PackageSelectorBuilder.sharedInstance.gameObject, PrefabsManager.LoadPrefab(PrefabsManager.PREFABS_FEATURES.CURRENCY_VIEW));
+            this.SetPurchaseButtonState(true);
         }
         else
         {
@@ -1022,6 +1023,7 @@ public class UIManager : MonoBehaviour
             if ((page == null))
             {
                 page = PackageSelectorBuilder.sharedInstance.CreatePage<ShowcasePageBehaviour>(code).GetComponent<PageBehaviour>();
+                Game.UI.ThumbnailsBuilder.PreviewBuilded();
             }
             bool isNeedScrollAnimation = true;
             if (needMoveToEnd)
@@ -1045,6 +1047,7 @@ public class UIManager : MonoBehaviour
             {
                 page = PackageSelectorBuilder.sharedInstance.CreatePage<PreviewPageBehaviour>(code).GetComponent<PageBehaviour>();
                 ContentLoader.RequestAllCovers(Content.GetPictureSet(code));
+                Game.UI.ThumbnailsBuilder.PreviewBuilded();
             }
             UIManager.Instance.ShowPage(page);
         }

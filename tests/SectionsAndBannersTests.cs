@@ -12,6 +12,8 @@ public class SectionsAndBannersTests
 
     static string Offers { get { string s = Flat; int i = s.IndexOf("Offers|"); return s.Substring(i, s.IndexOf("Name \"[b]OFFERS\"") - i); } }
 
+    static string[] BannerItems { get { return GameObject.Find("Offers/Scroll/Grid").GetComponentsInChildren<BannerBehaviour>().Select(b => b.ItemID).ToArray(); } }
+
     static void BuyWithMarket(string path)
     {
         SoomlaStore.SimulateMarketPurchaseSuccess = true;
@@ -56,8 +58,9 @@ public class SectionsAndBannersTests
         FrameLoop.Run(1);
 
         Assert.False(Content.GetPictureSet("Castles").CouldBePurchased);
-        Assert.Single(GameObject.Find("Offers/Scroll/Grid").GetComponentsInChildren<BannerBehaviour>());
-        Assert.Equal("puzzles.bundle.all", GameObject.Find("Offers/Scroll/Grid").GetComponentInChildren<BannerBehaviour>().ItemID);
+        Assert.Equal(new[] { "puzzles.bundle.all" }, BannerItems);
+        GameRun.Restart();
+        Assert.Equal(new[] { "puzzles.bundle.all" }, BannerItems);
     }
 
     [Fact]
@@ -106,5 +109,23 @@ public class SectionsAndBannersTests
         Assert.Contains("Page_Gardens/Page Scroller/Page Scroller Content", screen);
         Assert.DoesNotContain("Offers", screen);
         Assert.Null(GameObject.Find("Banner"));
+    }
+
+    [Fact]
+    public void BundleBoughtWhileOneOfItsPacksDownloadsGetsItThenTheOther()
+    {
+        GameRun.Start();
+        GameRun.Click("Back Button");
+        FrameLoop.Run(2);
+        GameRun.Click("Banner");
+        FrameLoop.Run(1);
+        // A pack's download (as its Download button starts it) runs until the next frame, so the buy's click comes first.
+        ContentLoader.RequestArchive("Castles");
+        SoomlaStore.SimulateMarketPurchaseSuccess = true;
+        try { UICamera.Release(GameObject.Find("FULLSCREEN_BANNER_VIEW/btnBuy")); }
+        finally { SoomlaStore.SimulateMarketPurchaseSuccess = false; }
+        FrameLoop.Run(3);
+        Assert.Equal(PictureSetStatus.AVAILABLE, Content.GetPictureSet("Gardens").Status);
+        Assert.Contains("Page_Gardens", GameRun.Screen);
     }
 }
