@@ -175,7 +175,7 @@ namespace Host
             GameObject go = Find(path);
             if (go == null || !go.activeInHierarchy) return null;
             for (Transform t = go.transform; t != null; t = t.parent)
-                if (t.GetComponents<UIRect>().Any(r => r.alpha <= 0.001f)) return null;
+                if (t.gameObject.GetComponents<UIRect>().Any(r => r.alpha <= 0.001f)) return null;
             return Takes(go) == true ? go : null;
         }
 

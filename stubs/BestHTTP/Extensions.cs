@@ -1,15 +1,7 @@
-// Stands in for BestHTTP's string extensions: the MD5 hash of a string.
-using System;
-using System.Security.Cryptography;
-using System.Text;
-
+// Stands in for BestHTTP's extensions namespace: nothing in the build calls it, but a first-commit file imports BestHTTP.
 namespace BestHTTP.Extensions
 {
 	public static class Extensions
 	{
-		public static string CalculateMD5Hash(this string input)
-		{
-			return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(input)));
-		}
 	}
 }

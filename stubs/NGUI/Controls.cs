@@ -4,12 +4,10 @@ using UnityEngine;
 
 public class UIButtonColor : UIWidgetContainer
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Disabled }
 
 	public GameObject tweenTarget;
 	[SerializeField] protected State mState = State.Normal;
-
-	public State state { get { return mState; } set { SetState(value, false); } }
 
 	public virtual void SetState(State state, bool instant) { mState = state; }
 }

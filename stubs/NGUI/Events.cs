@@ -12,7 +12,6 @@ public class EventDelegate
 	[SerializeField] string mMethodName;
 	Callback mCallback;
 
-	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
 	// As the editor wires it: a method of the target, found by name.
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
@@ -106,16 +105,9 @@ public class UICamera : MonoBehaviour
 	static GameObject mLastClicked;
 	static float mLastClickTime = -1f;
 
-	// For the host: a tap on go as NGUI's camera delivers it; a second tap in the same 0.35 s is a double click.
-	public static void Click(GameObject go)
-	{
-		if (go == null || !go.activeInHierarchy) return;
-		Press(go, true);
-		Release(go);
-	}
 	// For the host: the press alone, so frames can pass before the release.
 	public static void Press(GameObject go) { if (go != null && go.activeInHierarchy) Press(go, true); }
-	// For the host: the release and the click that follows it (none after a drag).
+	// For the host: the release and the click that follows it (none after a drag); a second click within 0.35 s is a double click.
 	public static void Release(GameObject go, bool click = true)
 	{
 		if (go == null || !go.activeInHierarchy) return;

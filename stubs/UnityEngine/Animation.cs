@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine;
 
-public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+public enum WrapMode { Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
 [Serializable]
 public class AnimationEvent
@@ -75,9 +75,6 @@ public sealed class Animation : Behaviour, IEnumerable
         return true;
     }
 
-    public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } }
-    public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-
     private void OnEnable()
     {
         if (playAutomatically && clip != null && !isPlaying) Play();
@@ -134,7 +131,6 @@ public sealed class Animation : Behaviour, IEnumerable
 public struct Keyframe
 {
     public float time, value;
-    public Keyframe(float time, float value) { this.time = time; this.value = value; }
 }
 
 // Linear between keys (Unity's are Hermite); no keys give 0.
@@ -142,7 +138,6 @@ public struct Keyframe
 public class AnimationCurve
 {
     public Keyframe[] keys;
-    public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
 
     public float Evaluate(float time)
     {

@@ -14,7 +14,7 @@ public class AudioClip : Object
 public class AudioSource : Behaviour
 {
     private bool playing;
-    private float startedAt, pausedAt = -1f;
+    private float startedAt;
 
     public AudioClip clip { get; set; }
     public bool mute { get; set; }
@@ -23,23 +23,10 @@ public class AudioSource : Behaviour
 
     public bool isPlaying
     {
-        get { return playing && pausedAt < 0f && clip != null && (loop || Time.time - startedAt < clip.length); }
+        get { return playing && clip != null && (loop || Time.time - startedAt < clip.length); }
     }
 
-    public float time
-    {
-        get
-        {
-            if (clip == null || !playing) return 0f;
-            float t = (pausedAt >= 0f ? pausedAt : Time.time) - startedAt;
-            return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
-        }
-        set { startedAt = (pausedAt >= 0f ? pausedAt : Time.time) - value; }
-    }
-
-    public void Play() { playing = true; pausedAt = -1f; startedAt = Time.time; }
-    public void Stop() { playing = false; pausedAt = -1f; }
-    public void Pause() { if (isPlaying) pausedAt = Time.time; }
+    public void Play() { playing = true; startedAt = Time.time; }
+    public void Stop() { playing = false; }
     public void PlayOneShot(AudioClip clip) { }
-    public void PlayOneShot(AudioClip clip, float volumeScale) { }
 }

@@ -12,23 +12,15 @@ public class Component : Object
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-    public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
     public bool CompareTag(string tag) => gameObject.CompareTag(tag);
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
     public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>(false);
     public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
-    public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-    public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-    public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
-    public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, options);
     public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, parameter, options); }
 
     internal void DestroyNow()
@@ -77,8 +69,6 @@ public class MonoBehaviour : Behaviour
         return c;
     }
 
-    public void StopCoroutine(IEnumerator routine) => FrameLoop.coroutines.RemoveAll(c => c.owner == this && c.routine == routine);
-    public void StopCoroutine(Coroutine routine) { if (routine != null) FrameLoop.coroutines.Remove(routine); }
     public void StopAllCoroutines() => FrameLoop.coroutines.RemoveAll(c => c.owner == this);
 
     public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
@@ -88,8 +78,6 @@ public class MonoBehaviour : Behaviour
     }
     public void CancelInvoke() => FrameLoop.invokes.RemoveAll(i => i.owner == this);
     public void CancelInvoke(string methodName) => FrameLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-    public bool IsInvoking() => FrameLoop.invokes.Exists(i => i.owner == this);
-    public bool IsInvoking(string methodName) => FrameLoop.invokes.Exists(i => i.owner == this && i.method == methodName);
 }
 
 public class YieldInstruction { }

@@ -79,13 +79,6 @@ public static class FrameLoop
         if (building == 0) foreach (GameObject go in roots.ToList()) Activate(go);
     }
 
-    // Sends OnApplicationPause(paused) and OnApplicationFocus(!paused) to every active behaviour.
-    public static void Pause(bool paused)
-    {
-        foreach (MonoBehaviour b in Behaviours()) if (b) Send(b, "OnApplicationPause", paused, true);
-        foreach (MonoBehaviour b in Behaviours()) if (b) Send(b, "OnApplicationFocus", !paused, true);
-    }
-
     // Destroys every object without callbacks and clears engine state: time, scenes, resources, input, prefs cache.
     public static void Reset()
     {

@@ -55,7 +55,7 @@ public sealed class GameObject : Object
     {
         if (typeof(Transform).IsAssignableFrom(componentType)) return transform;
         foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+            foreach (Type req in new[] { r.m_Type0, r.m_Type1 })
                 if (req != null && GetComponent(req) == null) AddComponent(req);
         var c = (Component)Activator.CreateInstance(componentType, true);
         c.gameObject = this;

@@ -23,7 +23,6 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0f) { }
     public static Vector3 zero => new Vector3(0f, 0f, 0f);
     public static Vector3 one => new Vector3(1f, 1f, 1f);
     public static Vector3 left => new Vector3(-1f, 0f, 0f);
@@ -36,7 +35,6 @@ public struct Vector3
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
     public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -55,9 +53,7 @@ public struct Color
 {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public Color(float r, float g, float b) : this(r, g, b, 1f) { }
     public static Color white => new Color(1f, 1f, 1f, 1f);
-    public static Color black => new Color(0f, 0f, 0f, 1f);
     public static Color clear => new Color(0f, 0f, 0f, 0f);
     public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
     public static bool operator !=(Color a, Color b) { return !(a == b); }
@@ -107,7 +103,6 @@ public static class Mathf
     public static float Round(float f) => (float)Math.Round(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float value) => Clamp(value, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Max(float a, float b) => a > b ? a : b;
@@ -126,6 +121,5 @@ public static class Random
 {
     private static readonly System.Random rng = new System.Random();
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     public static float value => (float)rng.NextDouble();
 }

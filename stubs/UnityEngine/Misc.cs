@@ -1,4 +1,4 @@
-// Stands in for Unity's Debug, Input, Application, PlayerPrefs, Resources, Screen, SystemInfo, Camera, colliders, assets.
+// Stands in for Unity's Debug, Input, Application, PlayerPrefs, Resources, Screen, Camera, colliders, assets.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,14 +15,12 @@ public static class Debug
     public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
 }
 
-public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+public enum KeyCode { Escape = 27 }
 
 public struct Touch
 {
-    public int fingerId { get; set; }
     public Vector2 position { get; set; }
     public Vector2 deltaPosition { get; set; }
-    public float deltaTime { get; set; }
 }
 
 // Host sets the state before a frame; touches, presses and releases are cleared after the frame.
@@ -61,8 +59,6 @@ public static class Input
     internal static void Clear() { EndFrame(); Array.Clear(held, 0, 3); mousePosition = Vector3.zero; }
 }
 
-public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 public static class Application
 {
     private static string persistent, streaming;
@@ -89,7 +85,6 @@ public static class Application
         return path;
     }
 
-    public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
     public static string version { get; set; } = "1.0";
     public static int targetFrameRate { get; set; } = -1;
     public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
@@ -144,12 +139,6 @@ public static class Screen
     public static float dpi { get; set; } = 160f;
 }
 
-public static class SystemInfo
-{
-    public static string deviceModel => "Stand-in";
-    public static string deviceUniqueIdentifier => "standin-" + Environment.MachineName.ToLowerInvariant();
-}
-
 public class Camera : Behaviour
 {
     public float orthographicSize { get; set; } = 5f;
@@ -182,25 +171,16 @@ public class Collider : Behaviour { }
 public class BoxCollider : Collider
 {
     public Vector3 size { get; set; } = Vector3.one;
-    public Vector3 center { get; set; }
 }
 public class BoxCollider2D : Behaviour { }
 
-public class ParticleSystem : Component
-{
-    public bool isPlaying { get; private set; }
-    public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
-    public void Pause() => isPlaying = false;
-}
+public class ParticleSystem : Component { }
 
 public class TextAsset : Object
 {
     private readonly byte[] data;
-    public TextAsset() : this("") { }
     public TextAsset(string text) => data = System.Text.Encoding.UTF8.GetBytes(text);
     public string text => System.Text.Encoding.UTF8.GetString(data);
-    public byte[] bytes => data;
     public override string ToString() => text;
 }
 
@@ -296,7 +276,6 @@ public static class Resources
     public static Object Load(string path) => assets.TryGetValue(path, out Object o) ? o : null;
     public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
-    public static Object[] LoadAll(string path) => LoadAll<Object>(path);
     public static T[] LoadAll<T>(string path) where T : Object
     {
         string folder = path.Trim('/');

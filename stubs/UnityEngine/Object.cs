@@ -60,7 +60,6 @@ public class Object
     }
 
     public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-    public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
     public static Object[] FindObjectsOfType(Type type)
@@ -76,7 +75,6 @@ public class Object
     }
 
     public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-    public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
     public static Object Instantiate(Object original) => Instantiate(original, null);
 
     public static Object Instantiate(Object original, Transform parent)
@@ -190,8 +188,7 @@ public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 public sealed class RequireComponent : Attribute
 {
-    public Type m_Type0, m_Type1, m_Type2;
+    public Type m_Type0, m_Type1;
     public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
     public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) => m_Type1 = requiredComponent2;
-    public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) => m_Type2 = requiredComponent3;
 }

@@ -1,7 +1,6 @@
 // Stands in for UnityEngine.WWW: files from disk, http(s) through HttpClient; textures sized from the image header.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -58,7 +57,6 @@ public class WWW : CustomYieldInstruction, IDisposable
 
     public Texture2D textureNonReadable => texture;
 
-    public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false);
     public AudioClip GetAudioClip(bool threeD, bool stream)
     {
         return new AudioClip { name = Path.GetFileNameWithoutExtension(url), length = WavLength(bytes) };
@@ -79,8 +77,6 @@ public class WWW : CustomYieldInstruction, IDisposable
         }
         return 0f;
     }
-
-    public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 
     public void Dispose() { }
 }
