@@ -17,7 +17,7 @@ namespace Host
             string run = Path.Combine(Path.GetTempPath(), "puzzle-host-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
             string persistent = Setting(args, 0, "PERSISTENT_DATA") ?? Path.Combine(run, "persistent");
             string streaming = Setting(args, 1, "STREAMING_ASSETS") ?? Path.Combine(run, "streaming");
-            string server = Setting(args, 2, DLC.Location.SERVER_SETTING) ?? SampleContent.Write(Path.Combine(run, "server"));
+            string server = Setting(args, 2, "CONTENT_SERVER") ?? SampleContent.Write(Path.Combine(run, "server"));
             Console.WriteLine("persistent: " + persistent + "\nstreaming: " + streaming + "\nserver: " + server);
             Scenes.RegisterAll(persistent, streaming, server);
             FrameLoop.Step(0.1f);

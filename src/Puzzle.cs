@@ -122,7 +122,7 @@ public class Puzzle : MonoBehaviour
     private void CreatePiece(int index, Rect area)
     {
         var go = new GameObject("Piece" + index, typeof(BoxCollider));
-        Pieces[index] = new PuzzlePiece(this, index, area, go.AddComponent<Draggable>());
+        Pieces[index] = new PuzzlePiece(this, index, go.AddComponent<Draggable>());
     }
 
     /// <summary>

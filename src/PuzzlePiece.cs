@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One piece: its grid place, its part of the picture, its container and turns.
+/// One piece: its grid place, its container and turns.
 /// </summary>
 public class PuzzlePiece
 {
@@ -12,16 +12,14 @@ public class PuzzlePiece
     public Puzzle puzzle;
     public Draggable draggable;
     public int index;
-    public Rect area;
     public int container;
     public int rotation;
     public bool ContainerLocked;
 
-    public PuzzlePiece(Puzzle puzzle, int index, Rect area, Draggable draggable)
+    public PuzzlePiece(Puzzle puzzle, int index, Draggable draggable)
     {
         this.puzzle = puzzle;
         this.index = index;
-        this.area = area;
         this.draggable = draggable;
         draggable.puzzlePiece = this;
     }

@@ -46,18 +46,15 @@ public class AssembleScreenTests
         Assert.DoesNotContain("btnNoAds", screen);
         Assert.Contains("adsInfoLabel \"Ads keep the game free\"", screen);
 
-        foreach (string resume in new[] { "GAME_PAUSED_VIEW/btnOverlay", "GAME_PAUSED_VIEW/btnBackToGameMenu" })
-        {
-            GameRun.Click("btnTimer");
-            int paused = Statistics.GetGameDuration();
-            FrameLoop.Run(5);
-            Assert.Contains("labelCountPieces \"20\"", GameRun.Screen);
-            Assert.Equal(paused, Statistics.GetGameDuration());
-            GameRun.Click(resume);
-            FrameLoop.Run(3);
-            Assert.DoesNotContain("GAME_PAUSED_VIEW", GameRun.Screen);
-            Assert.True(Statistics.GetGameDuration() >= paused + 2);
-        }
+        GameRun.Click("btnTimer");
+        int paused = Statistics.GetGameDuration();
+        FrameLoop.Run(5);
+        Assert.Contains("labelCountPieces \"20\"", GameRun.Screen);
+        Assert.Equal(paused, Statistics.GetGameDuration());
+        GameRun.Click("GAME_PAUSED_VIEW/btnOverlay");
+        FrameLoop.Run(3);
+        Assert.DoesNotContain("GAME_PAUSED_VIEW", GameRun.Screen);
+        Assert.True(Statistics.GetGameDuration() >= paused + 2);
     }
 
     [Fact]

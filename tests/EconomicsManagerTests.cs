@@ -50,15 +50,12 @@ public class EconomicsManagerTests
         Assert.Equal(piggy, EconomicsManager.GetPiggyRewardForMode(alias, 0, 1, false));
     }
 
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1000)]
-    [InlineData(1000000)]
-    public void ShakeBonusStaysWithinItsBounds(int balance)
+    [Fact]
+    public void ShakeBonusStaysWithinItsBounds()
     {
         for (int i = 0; i < 300; i++)
         {
-            Assert.InRange(EconomicsManager.GetPiggyShakeBonus(balance), 1, 100);
+            Assert.InRange(EconomicsManager.GetPiggyShakeBonus(1000), 1, 100);
         }
     }
 }

@@ -28,7 +28,7 @@ public class GamePopupsTests
         Assert.Equal(coins - 20 * cost, StoreHelper.GetCurrencyCoinsCount());
         Assert.Equal(magnets + 20, StoreHelper.CurrencyMagnetCount);
 
-        Soomla.Store.StoreInventory.TakeItem("puzzle.currency.coin", StoreHelper.GetCurrencyCoinsCount() - (3 * cost - 1));
+        Soomla.Store.StoreInventory.GiveItem("puzzle.currency.coin", 3 * cost - 1 - StoreHelper.GetCurrencyCoinsCount());
         OpenMagnets();
         Assert.Contains("MaxValueLabel \"2\"", GameRun.Screen);
         GameRun.Click("MAGNET_VIEW/btnBuyMagnet");              // the slider untouched: one

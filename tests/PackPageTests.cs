@@ -15,21 +15,6 @@ public class PackPageTests
     static bool Shown(string path) { return GameObject.Find(path) != null; }
 
     [Fact]
-    public void TileOpensPreviewOfPaidPackAndBackClosesIt()
-    {
-        GameRun.Start();
-        GameRun.Click("Back Button");
-        FrameLoop.Run(1f);
-        GameRun.Click("Package Castles");
-        FrameLoop.Run(1f);
-        Assert.Contains("Page_Castles/Preview Scroller/Preview Scroller Content\n    Preview Image *\n      Image <0 256x192>", GameRun.Screen);
-        Assert.True(Shown(Options + "Try/Download") && Shown(Options + "Try/Purchase"));
-        GameRun.Click("Back Button");
-        FrameLoop.Run(1f);
-        Assert.DoesNotContain("Page_Castles", GameRun.Screen);
-    }
-
-    [Fact]
     public void PreviewOptionsFollowPackState()
     {
         GameRun.Start();
@@ -40,8 +25,12 @@ public class PackPageTests
         Assert.True(Shown(Options + "Purchase"));
         Assert.False(Shown(Options + "Try") || Shown(Options + "Download"));
         Open("Castles");
-        Assert.True(Shown(Options + "Try"));
+        Assert.Contains("Page_Castles/Preview Scroller/Preview Scroller Content\n    Preview Image *\n      Image <0 256x192>", GameRun.Screen);
+        Assert.True(Shown(Options + "Try/Download") && Shown(Options + "Try/Purchase"));
         Assert.False(Shown(Options + "Purchase") || Shown(Options + "Download"));
+        GameRun.Click("Back Button");
+        FrameLoop.Run(1f);
+        Assert.DoesNotContain("Page_Castles", GameRun.Screen);
     }
 
     [Fact]

@@ -36,8 +36,7 @@ public class PurchaseTests
     // The initial coins come once per process (a static constructor), so each test sets the balance it needs.
     static void SetCoins(int amount)
     {
-        StoreInventory.TakeItem(Coin, StoreInventory.GetItemBalance(Coin));
-        StoreInventory.GiveItem(Coin, amount);
+        StoreInventory.GiveItem(Coin, amount - StoreInventory.GetItemBalance(Coin));
     }
 
     [Fact]

@@ -1,16 +1,13 @@
-using System;
 using UnityEngine;
 
 namespace DLC
 {
     /// <summary>
     /// Local: the folder of the local content copy, packs and covers. Server: the content server,
-    /// a folder path or URL; set by the host, or read from the CONTENT_SERVER environment variable.
+    /// a folder path or URL, set by the host.
     /// </summary>
     public static class Location
     {
-        public const string SERVER_SETTING = "CONTENT_SERVER";
-
         private static string _server;
 
         public static string Local
@@ -20,7 +17,7 @@ namespace DLC
 
         public static string Server
         {
-            get { return _server ?? Environment.GetEnvironmentVariable(SERVER_SETTING) ?? string.Empty; }
+            get { return _server ?? string.Empty; }
             set { _server = value; }
         }
     }

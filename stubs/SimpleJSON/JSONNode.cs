@@ -6,11 +6,6 @@ using System.Text.Json.Nodes;
 
 namespace SimpleJSON
 {
-	public static class JSON
-	{
-		public static JSONNode Parse(string aJSON) { return JSONNode.Parse(aJSON); }
-	}
-
 	// A missing key or index gives a node that equals null, reads as "" and 0, and converts to a null string.
 	public class JSONNode : IEnumerable
 	{
@@ -55,7 +50,6 @@ namespace SimpleJSON
 		public int AsInt { get { double d; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0; } }
 		public float AsFloat { get { float f; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f; } }
 		public bool AsBool { get { bool b; return bool.TryParse(Value, out b) ? b : !string.IsNullOrEmpty(Value); } }
-		public JSONArray AsArray { get { return this as JSONArray; } }
 
 		public IEnumerable<JSONNode> Children
 		{

@@ -7,11 +7,8 @@ namespace Soomla.Store
 {
 	public interface IStoreAssets
 	{
-		int GetVersion();
 		VirtualCurrency[] GetCurrencies();
 		VirtualGood[] GetGoods();
-		VirtualCurrencyPack[] GetCurrencyPacks();
-		VirtualCategory[] GetCategories();
 	}
 
 	public static class StoreEvents
@@ -68,8 +65,6 @@ namespace Soomla.Store
 	{
 		public static List<VirtualCurrency> Currencies = new List<VirtualCurrency>();
 		public static List<VirtualGood> Goods = new List<VirtualGood>();
-		public static List<VirtualCurrencyPack> CurrencyPacks = new List<VirtualCurrencyPack>();
-		public static List<VirtualCategory> Categories = new List<VirtualCategory>();
 		static Dictionary<string, VirtualItem> items = new Dictionary<string, VirtualItem>();
 		static Dictionary<string, PurchasableVirtualItem> marketItems = new Dictionary<string, PurchasableVirtualItem>();
 
@@ -77,13 +72,10 @@ namespace Soomla.Store
 		{
 			Currencies = new List<VirtualCurrency>(storeAssets.GetCurrencies());
 			Goods = new List<VirtualGood>(storeAssets.GetGoods());
-			CurrencyPacks = new List<VirtualCurrencyPack>(storeAssets.GetCurrencyPacks());
-			Categories = new List<VirtualCategory>(storeAssets.GetCategories());
 			items.Clear();
 			marketItems.Clear();
 			foreach (VirtualItem item in Currencies) items[item.ItemId] = item;
 			foreach (PurchasableVirtualItem item in Goods) Add(item);
-			foreach (PurchasableVirtualItem item in CurrencyPacks) Add(item);
 		}
 
 		static void Add(PurchasableVirtualItem item)
@@ -113,8 +105,6 @@ namespace Soomla.Store
 
 	public static class StoreInventory
 	{
-		public static bool CanAfford(string itemId) { return ((PurchasableVirtualItem)StoreInfo.GetItemByItemId(itemId)).CanAfford(); }
-
 		public static void BuyItem(string itemId) { BuyItem(itemId, ""); }
 
 		public static void BuyItem(string itemId, string payload)
@@ -129,8 +119,6 @@ namespace Soomla.Store
 		}
 
 		public static void GiveItem(string itemId, int amount) { StoreInfo.GetItemByItemId(itemId).Give(amount); }
-
-		public static void TakeItem(string itemId, int amount) { StoreInfo.GetItemByItemId(itemId).Take(amount); }
 
 		// A balance never goes below zero.
 		internal static int ChangeBalance(VirtualItem item, int amount)

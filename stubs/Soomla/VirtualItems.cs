@@ -76,37 +76,6 @@ namespace Soomla.Store
 		protected override bool CanBuy() { return GetBalance() < 1; }
 	}
 
-	// Giving a pack gives its amount of the currency.
-	public class VirtualCurrencyPack : PurchasableVirtualItem
-	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
-
-		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType)
-		{
-			CurrencyAmount = currencyAmount;
-			CurrencyItemId = currencyItemId;
-		}
-
-		public override int Give(int amount)
-		{
-			return StoreInfo.GetItemByItemId(CurrencyItemId).Give(amount * CurrencyAmount);
-		}
-	}
-
-	public class VirtualCategory
-	{
-		public string Name;
-		public List<string> GoodItemIds;
-
-		public VirtualCategory(string name, List<string> goodItemIds)
-		{
-			Name = name;
-			GoodItemIds = goodItemIds;
-		}
-	}
-
 	public class MarketItem
 	{
 		public string ProductId;

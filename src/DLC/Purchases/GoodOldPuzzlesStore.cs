@@ -21,11 +21,6 @@ namespace DLC.Purchases
         public static VirtualGood SET_MYIMAGES = new LifetimeVG("My Images", "Unlimited puzzles from your own images", "puzzles.feature.myimages",
             new PurchaseWithMarket("puzzles.feature.myimages", 1.99));
 
-        public int GetVersion()
-        {
-            return 1;
-        }
-
         public VirtualCurrency[] GetCurrencies()
         {
             return new VirtualCurrency[] { COIN_CURRENCY };
@@ -51,16 +46,6 @@ namespace DLC.Purchases
                 }
             }
             return goods.ToArray();
-        }
-
-        public VirtualCurrencyPack[] GetCurrencyPacks()
-        {
-            return new VirtualCurrencyPack[0];
-        }
-
-        public VirtualCategory[] GetCategories()
-        {
-            return new VirtualCategory[0];
         }
 
         public static bool isItemPurchased(string itemId)
