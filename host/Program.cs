@@ -109,7 +109,7 @@ namespace Host
             return true;
         }
 
-        // The slider's thumb dragged to value: press, the value, release, as NGUI's slider ends a drag.
+        // The slider's thumb dragged to value: press, the value, release.
         public static bool Slide(string path, float value)
         {
             GameObject go = Tappable(path);
@@ -119,7 +119,6 @@ namespace Host
             bar.value = value;
             FrameLoop.Step(0.1f);
             Up(go, false);
-            if (bar.onDragFinished != null) bar.onDragFinished();
             FrameLoop.Step(0.1f);
             return true;
         }
@@ -136,7 +135,7 @@ namespace Host
         }
 
         // The screens that nothing in the program opens, with the scene they belong to; show pushes one as their missing caller would.
-        public static readonly (Type, string)[] Unopened = { (typeof(Game.UI.FriendsViewController), "menu"),
+        static readonly (Type, string)[] Unopened = { (typeof(Game.UI.FriendsViewController), "menu"),
             (typeof(FinishGameViewController), "game"), (typeof(Game.UI.MagnetViewController), "game") };
 
         public static bool Show(string name)
