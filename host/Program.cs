@@ -119,6 +119,7 @@ namespace Host
             bar.value = value;
             FrameLoop.Step(0.1f);
             Up(go, false);
+            if (bar.onDragFinished != null) bar.onDragFinished();
             FrameLoop.Step(0.1f);
             return true;
         }

@@ -43,6 +43,7 @@ public class PuzzleDifficultySlider : MonoBehaviour {
 		// Runs in Awake so the mode count is set before other scripts read it in Start.
 		SetupDifficulty(ScreenSizeHelper.NeedChangeScreenSize());
 		slider.onChange.Add(new EventDelegate(OnDrag));
+		slider.onDragFinished = OnDragFinished;
 	}
 	
 	void Start() {
@@ -145,8 +146,7 @@ public class PuzzleDifficultySlider : MonoBehaviour {
 
 	int GetIntSliderValue(float sliderValue) {
 		if (sliderValue > 0) {
-			// Truncation can land one step low from float error, e.g. 0.7499 / 0.25 gives 2.
-			return (int)(sliderValue / sliderStep);	
+			return Mathf.RoundToInt(sliderValue / sliderStep);	
 		} else {
 			return 0;
 		}
@@ -163,6 +163,16 @@ public class PuzzleDifficultySlider : MonoBehaviour {
 	 * */
 	public void OnDrag() {
 		changeToggleMode(slider.value);
+	}
+
+	/**
+	 * FUNCTION OnDragFinished
+	 * When the thumb is let go, its step becomes the mode, as a tap on that step's toggle does.
+	 * */
+	void OnDragFinished() {
+		GameState.Mode = GetIntSliderValue(slider.value);
+		ChangeDifficulty(GameState.Mode);
+		UIManager.Instance.OnModeChanged();
 	}
 
 	void OnDestroy() {

@@ -123,9 +123,11 @@ public class PackPageTests
         Assert.True(Shown("Image Options/Restart") && !Shown("Image Options/Continue"));
         Assert.True(GameObject.Find("Difficulty/Completed").GetComponent<UI2DSprite>().enabled);
         Assert.False(GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
-        // The thumb slid to a step marks that step's toggle, and only it.
+        Assert.Equal(new[] { "Mode 6 \"108\" [x] *" }, Array.FindAll(GameRun.Screen.Split('\n'), l => l.Contains("Mode ") && l.Contains("[x]")).Select(l => l.Trim()));
+        // The thumb let go on a step chooses that step's mode, as a tap on its toggle does.
         GameRun.Slide("Difficulty/Slider", 1f / 3f);
-        Assert.Equal(new[] { "Mode 4 \"48\" [x] *" }, Array.FindAll(GameRun.Screen.Split('\n'), l => l.Contains("Mode ") && l.Contains("[x]")).Select(l => l.Trim()));
+        Assert.Equal(3, GameState.Mode);
+        Assert.True(Shown("Image Options/Continue") && GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
     }
 
     internal static void Download()

@@ -13,7 +13,7 @@ public class StartGameTests
     {
         GameRun.Start();
         PackPageTests.Download();
-        GameRun.Click("Tablet Numbers/Mode 4");
+        GameRun.Slide("Difficulty/Slider", 1f / 3f);
         Assert.Contains("Mode 4 \"48\" [x]", GameRun.Screen);
         GameRun.Click("New Game");
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
