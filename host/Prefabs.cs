@@ -85,7 +85,7 @@ GameScene.AdsInfoTextLabelInFreePackage=Free pack";
 
             Prefab("Prefabs/SectionPrefab", Section(false));
             Prefab("Prefabs/BannerSectionPrefab", Section(true));
-            GameObject banner = N("Banner", null, typeof(UIWidget), typeof(UIButton), typeof(BoxCollider), typeof(BannerBehaviour));
+            GameObject banner = N("Banner", null, typeof(UIWidget), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView), typeof(BannerBehaviour));
             banner.C<BannerBehaviour>().F("_image", N("Image", banner, typeof(UITexture)).C<UITexture>());
             L("Banner Text", banner);
             Prefab("Prefabs/BannerPrefab", banner);

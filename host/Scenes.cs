@@ -58,6 +58,9 @@ namespace Host
         static void Menu()
         {
             GameObject root = UiRoot();
+            // As NGUI's UIRoot keeps it: one unit of the menu's widgets to a screen pixel, seen by a camera of size 1.
+            root.transform.localScale = Vector3.one * (2f / Screen.height);
+            root.transform.Find("Camera").GetComponent<Camera>().orthographicSize = 1f;
             N("UI controlls", root, typeof(UIWidget));
             GameObject pre = N("Preloader", root, typeof(UIWidget), typeof(PreloaderBehavior));
             pre.tag = "Preloader";

@@ -74,10 +74,14 @@ public class FullscreenPictureTests
         GameRun.Pinch(Image, 10f);
         Assert.Equal(1916, image.height);
 
-        image.transform.position = start + new Vector3(5f, 5f, 0f);
+        GameRun.Drag(Image, 50f, 20f);
+        Vector3 moved = (image.transform.position - start) * (Screen.height / 2f);     // in screen pixels
+        Assert.Equal((50f, 20f), ((float)System.Math.Round(moved.x, 3), (float)System.Math.Round(moved.y, 3)));
         GameRun.Pinch(Image, 0.01f);
         Assert.Equal(min, image.height);
         Assert.False(image.GetComponent<UIDragObject>().enabled);
+        Assert.Equal(start, image.transform.position);
+        GameRun.Drag(Image, 50f, 20f);
         Assert.Equal(start, image.transform.position);
     }
 

@@ -99,6 +99,31 @@ public class PackPageTests
         Assert.Contains("Page Scroller Content\n      Picture *\n        Loading \"Loading...\"", screen);
         Assert.Contains("Image <5 1024x768>", screen);
         Assert.DoesNotContain("Image <0 1024x768>", screen);
+        // A swipe back to the fifth picture loads the one two screens before it.
+        GameRun.Drag(Showcase + "Picture#6", 150, 0);
+        FrameLoop.Run(1f);
+        Assert.Contains("Image <2 1024x768>", GameRun.Screen);
+    }
+
+    [Fact]
+    public void SwipeCentresTheNextPictureWithItsOptionsAndStartsNoGame()
+    {
+        GameRun.Start();
+        Download();
+        Save(1, 1, false, false);
+        GameRun.Restart();
+        ScrollHorizontalSnap snap = GameObject.Find("Page_JuicyFruits/Page Scroller").GetComponent<ScrollHorizontalSnap>();
+        GameRun.Drag(Showcase + "Picture", -150, 0);
+        FrameLoop.Run(2f);
+        Assert.Equal(2, snap.CurrentScreen);
+        Assert.True(Shown("Image Options/Continue") && GameObject.Find("Difficulty/Saved").GetComponent<UI2DSprite>().enabled);
+        Assert.Equal("menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        GameRun.Drag(Showcase + "Picture#2", 150, 0);
+        GameRun.Drag(Showcase + "Picture", 300, 0);
+        FrameLoop.Run(1f);
+        Assert.Equal(1, snap.CurrentScreen);
+        Assert.True(Shown("Image Options/New Game") && !Shown("Image Options/Continue"));
     }
 
     [Fact]

@@ -64,6 +64,22 @@ public class SectionsAndBannersTests
     }
 
     [Fact]
+    public void SwipeCentresTheNextBannerAndSkipsTheNextRotation()
+    {
+        GameRun.StartEdited(json => json.Replace("\"intercepts\":[\"puzzles.pack.castles\"]}]", "\"intercepts\":[\"puzzles.pack.castles\"]}," +
+            "{\"item_id\":\"puzzles.pack.castles\",\"text\":\"Castles\",\"fullscreen_image\":\"banners/all_packs.png\"},{\"item_id\":\"puzzles.pack.gardens\",\"text\":\"Gardens\",\"fullscreen_image\":\"banners/all_packs.png\"}]"));
+        GameRun.Click("Back Button");
+        string second = "Banner (disabled)|Image <all_packs 512x256>|Banner *|Image <all_packs 512x256>|Banner (disabled)";
+        GameRun.Drag("Offers/Scroll/Grid/Banner", -200, 0);
+        Assert.Contains(second, Offers);
+        Assert.True(GameObject.Find("Offers/Scroll").GetComponent<BannersSetManager>().IsCalled);
+        FrameLoop.Run(10);
+        Assert.Contains(second, Offers);
+        FrameLoop.Run(10);
+        Assert.Contains("Banner (disabled)|Image <all_packs 512x256>|Banner (disabled)|Image <all_packs 512x256>|Banner *", Offers);
+    }
+
+    [Fact]
     public void BannerOpensFullScreenOfferThatMarketLeavesUnpaid()
     {
         GameRun.Start();

@@ -1,4 +1,5 @@
-// Stands in for NGUI's UIScrollView, UICenterOnChild, UIWrapContent, UIDragScrollView and UIDragObject.
+// Stands in for NGUI's UIScrollView, UICenterOnChild, UIWrapContent, UIDragScrollView and UIDragObject: a finger's drag
+// moves a scroll view's content or a drag object; on release the content's UICenterOnChild centres the nearest child.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,10 +13,10 @@ public class UIScrollView : MonoBehaviour
 	// The project's own addition to NGUI's scroll view.
 	public bool snapToLeft;
 	Vector3 mStartPosition;
-	bool mStarted;
+	bool mStarted, mPressed, mDragStarted;
 
-	// Nothing drags the content here: no touch moves it, only the calls below.
-	public bool isDragging { get { return false; } }
+	// From the first drag until the frame after the release, so the pressed object's components all see the release first.
+	public bool isDragging { get { return mDragStarted; } }
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
@@ -34,6 +35,40 @@ public class UIScrollView : MonoBehaviour
 		transform.localPosition = transform.localPosition + relative;
 		UIPanel p = panel;
 		if (p != null) p.clipOffset = new Vector2(p.clipOffset.x - relative.x, p.clipOffset.y - relative.y);
+	}
+
+	// A press on a UIDragScrollView of this view starts a drag or lets it go.
+	public void Press(bool pressed)
+	{
+		mPressed = pressed;
+		if (pressed) { mDragStarted = false; currentMomentum = Vector3.zero; }
+	}
+
+	// The pressed content follows the finger: screen pixels to world units through the camera, then to local units.
+	public void Drag(Vector2 delta)
+	{
+		if (!mPressed) return;
+		Camera cam = Camera.main;
+		Vector3 world = cam.ScreenToWorldPoint(delta) - cam.ScreenToWorldPoint(Vector3.zero);
+		Vector3 relative = transform.InverseTransformPoint(world) - transform.InverseTransformPoint(Vector3.zero);
+		relative.z = 0f;
+		mDragStarted = true;
+		currentMomentum = relative;
+		MoveRelative(relative);
+	}
+
+	// After a drag's release the content moves on to its centred child, then comes to rest.
+	void Update()
+	{
+		if (mPressed) return;
+		if (mDragStarted)
+		{
+			mDragStarted = false;
+			if (onMomentumMove != null) onMomentumMove();
+			UICenterOnChild center = GetComponentInChildren<UICenterOnChild>();
+			if (center != null) center.Recenter();
+		}
+		else currentMomentum = Vector3.zero;
 	}
 
 	public void ResetPosition()
@@ -79,20 +114,18 @@ public class UICenterOnChild : MonoBehaviour
 	// Moves the scroll view at once (no spring) so the target sits in the middle of the panel.
 	public void CenterOn(Transform target)
 	{
+		UIScrollView scroll = null;
 		UIPanel panel = GetComponentInParent<UIPanel>();
 		if (panel != null && target != null)
 		{
 			Vector3 offset = NGUIMath.RelativePosition(panel.transform, target) - Middle(panel);
 			offset.z = 0f;
-			UIScrollView scroll = panel.GetComponent<UIScrollView>();
-			if (scroll != null)
-			{
-				scroll.MoveRelative(-offset);
-				if (scroll.onStoppedMoving != null) scroll.onStoppedMoving();
-			}
+			scroll = panel.GetComponent<UIScrollView>();
+			if (scroll != null) scroll.MoveRelative(-offset);
 		}
 		mCenteredObject = target != null ? target.gameObject : null;
 		if (onCenter != null) onCenter(mCenteredObject);
+		if (scroll != null && scroll.onStoppedMoving != null) scroll.onStoppedMoving();
 	}
 
 	static Vector3 Middle(UIPanel panel)
@@ -115,9 +148,25 @@ public class UIWrapContent : MonoBehaviour
 	}
 }
 
+// Hands its object's press and drag to its scroll view, else the one above it.
 public class UIDragScrollView : MonoBehaviour
 {
 	public UIScrollView scrollView;
+
+	UIScrollView view { get { return scrollView != null ? scrollView : GetComponentInParent<UIScrollView>(); } }
+
+	void OnPress(bool pressed) { if (enabled && view != null) view.Press(pressed); }
+
+	void OnDrag(Vector2 delta) { if (enabled && view != null) view.Drag(delta); }
 }
 
-public class UIDragObject : MonoBehaviour { }
+// While enabled, a drag moves its object by the dragged screen pixels in world units, through the camera.
+public class UIDragObject : MonoBehaviour
+{
+	void OnDrag(Vector2 delta)
+	{
+		if (!enabled) return;
+		Camera cam = Camera.main;
+		transform.position += cam.ScreenToWorldPoint(delta) - cam.ScreenToWorldPoint(Vector3.zero);
+	}
+}
