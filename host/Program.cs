@@ -37,9 +37,10 @@ namespace Host
                 else if (command == "drag" && Numbers(arg, 2, out path, out v)) Report(Drag(path, v[0], v[1]), path);
                 else if (command == "pinch" && Numbers(arg, 1, out path, out v)) Report(Pinch(path, v[0]), path);
                 else if (command == "slide" && Numbers(arg, 1, out path, out v)) Report(Slide(path, v[0]), path);
+                else if (command == "away") FrameLoop.Away();
                 else if (command == "gallery") { if (!Gallery(arg)) Console.WriteLine("no picture " + arg + " or no menu to hand it to"); }
                 else if (command == "show") { if (!Show(arg)) Console.WriteLine("cannot show " + arg + " here; the screens: " + string.Join(", ", Unopened.Select(u => u.Item1.Name + " (" + u.Item2 + ")"))); }
-                else if (command != "") Console.WriteLine("unknown command: " + line + " (click PATH, hold PATH SECONDS, drag PATH DX DY, pinch PATH SCALE, slide PATH VALUE, gallery FILE, show NAME, wait SECONDS, print, back, quit)");
+                else if (command != "") Console.WriteLine("unknown command: " + line + " (click PATH, hold PATH SECONDS, drag PATH DX DY, pinch PATH SCALE, slide PATH VALUE, gallery FILE, show NAME, away, wait SECONDS, print, back, quit)");
             }
             return 0;
         }

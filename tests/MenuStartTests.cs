@@ -34,12 +34,21 @@ public class MenuStartTests
         // An hour later (the copy expired), with the server folder gone.
         string copy = Path.Combine(Application.persistentDataPath, "DLC", "content.xml");
         File.WriteAllText(copy, Regex.Replace(File.ReadAllText(copy), "<LastFetch>.*?</LastFetch>", "<LastFetch>2000-01-01T00:00:00Z</LastFetch>"));
-        GameRun.RestartWithServer(Path.Combine(GameRun.Folder, "no-server"));
+        string server = Path.Combine(GameRun.Folder, "no-server");
+        GameRun.RestartWithServer(server);
         string screen = GameRun.Screen;
         Assert.Contains("Cost \"$0.99\"", screen);
         Assert.Contains("Package Gardens", screen);
         Assert.Contains("Name \"[b]MAIN\"", screen);
         Assert.DoesNotContain("LOADING_VIEW", screen);
+
+        // The server is back with a renamed section: coming back to the app fetches the expired content again.
+        Directory.Move(Path.Combine(GameRun.Folder, "server"), server);
+        string json = Path.Combine(server, "content.json");
+        File.WriteAllText(json, File.ReadAllText(json).Replace("\"version\": 1", "\"version\": 2").Replace("\"name\":\"main\"", "\"name\":\"top\""));
+        FrameLoop.Away();
+        FrameLoop.Run(2f);
+        Assert.Contains("Name \"[b]TOP\"", GameRun.Screen);
     }
 
     [Fact]

@@ -43,6 +43,18 @@ public class PackPageTests
     }
 
     [Fact]
+    public void AwayClosesARegularPackPageAsItsBackButtonDoesButLeavesMyImagesOpen()
+    {
+        GameRun.Start();
+        Assert.Contains("Package BACK: JuicyFruits", Logged(FrameLoop.Away));
+        Assert.DoesNotContain("Page_JuicyFruits", GameRun.Screen);
+        GameRun.Click("Special Panel/Special Grid/Package MyImages");
+        FrameLoop.Run(1f);
+        Assert.DoesNotContain("Package BACK", Logged(FrameLoop.Away));
+        Assert.True(Shown("Gallery Panel"));
+    }
+
+    [Fact]
     public void DownloadedPackOpensAsShowcaseWithGameButtons()
     {
         GameRun.Start();
@@ -175,12 +187,15 @@ public class PackPageTests
         SaveGameManager.Save();
     }
 
-    static string Back()
+    static string Back() { return Logged(() => GameRun.Click("Back Button")); }
+
+    // What the console shows while act runs and a second passes.
+    static string Logged(Action act)
     {
         var output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
-        try { GameRun.Click("Back Button"); FrameLoop.Run(1f); }
+        try { act(); FrameLoop.Run(1f); }
         finally { Console.SetOut(console); }
         return output.ToString();
     }

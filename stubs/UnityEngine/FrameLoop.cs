@@ -70,6 +70,15 @@ public static class FrameLoop
         for (int i = 0; i < n; i++) Step(dt);
     }
 
+    // The device's Home button and a return: every active behaviour is paused and loses focus, then resumes and
+    // regains it, as the platform sends them; no frame runs while away, one runs after the return.
+    public static void Away()
+    {
+        foreach (var message in new[] { ("OnApplicationPause", true), ("OnApplicationFocus", false), ("OnApplicationPause", false), ("OnApplicationFocus", true) })
+            foreach (MonoBehaviour b in Behaviours()) if (b && b.isActiveAndEnabled) Send(b, message.Item1, message.Item2, true);
+        Step(0.1f);
+    }
+
     // Runs build with Awake/OnEnable held back, then wakes what it made, as a scene's objects wake after loading.
     public static void Build(Action build)
     {
