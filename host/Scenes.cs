@@ -47,6 +47,13 @@ namespace Host
 
         static AudioClip Sound(string name) { return AudioClip.Create(name, 4000, 1, 8000, false); }
 
+        // A page clip that also fades the menu's Back Button, from the other end to alpha to.
+        static AnimationClip Fade(AnimationClip clip, float to)
+        {
+            clip.SetCurve("Back Button", typeof(AnimatedAlpha), "alpha", AnimationCurve.Linear(0f, 1f - to, clip.length, to));
+            return clip;
+        }
+
         static GameObject UiRoot(string cameraName = "Camera")
         {
             GameObject root = N("UI Root", null, typeof(RectTransform), typeof(UIRoot));
@@ -66,10 +73,10 @@ namespace Host
             pre.tag = "Preloader";
             Anim(pre, Clip("FadeIn", "OnPreloaderFullyAnimated"));
             GameObject menu = N("Menu", root, typeof(UIWidget), typeof(Animation), typeof(PackageSelectorBuilder), typeof(UIManager), typeof(GameManager));
-            Anim(menu, Clip("ShowcaseShow", "OnPageShown"), Clip("ShowcaseShowMyImages", "OnPageShown"), Clip("PreviewShow", "OnPageShown"),
-                Clip("ShowcaseHide", "OnPageHidden"), Clip("ShowcaseHideWithoutButtons", "OnPageHidden"), Clip("ShowcaseHideMyImages", "OnPageHidden"),
-                Clip("PreviewHide", "OnPageHidden"), Clip("HideImageOptionsPanel"), Clip("ShowImageOptionsPanel"), Clip("ShowGalleryButtons"),
-                Clip("HideGalleryButtons"), Clip("ShowButtonsPanel"));
+            Anim(menu, Fade(Clip("ShowcaseShow", "OnPageShown"), 1f), Fade(Clip("ShowcaseShowMyImages", "OnPageShown"), 1f), Fade(Clip("PreviewShow", "OnPageShown"), 1f),
+                Fade(Clip("ShowcaseHide", "OnPageHidden"), 0f), Fade(Clip("ShowcaseHideWithoutButtons", "OnPageHidden"), 0f),
+                Fade(Clip("ShowcaseHideMyImages", "OnPageHidden"), 0f), Fade(Clip("PreviewHide", "OnPageHidden"), 0f), Clip("HideImageOptionsPanel"),
+                Clip("ShowImageOptionsPanel"), Clip("ShowGalleryButtons"), Clip("HideGalleryButtons"), Clip("ShowButtonsPanel"));
             N("Background", menu, typeof(UIWidget), typeof(BoxCollider)).tag = "CloseMusicPlayer";
 
             GameObject scroll = N("Packages Scroll", menu, typeof(UIPanel), typeof(UIScrollView));
@@ -124,6 +131,7 @@ namespace Host
 
             GameObject back = Btn("Back Button", menu, null, null, typeof(BackButtonBehavior), typeof(AnimatedAlpha));
             Wire(back, back.C<BackButtonBehavior>(), "Click");
+            back.C<AnimatedAlpha>().alpha = 0f;
 
             GameObject music = N("Music Button", menu, typeof(UISprite), typeof(BoxCollider), typeof(MenuMusicPlayerNGUI));
             GameObject player = N("Music Player", menu, typeof(UIWidget), typeof(MusicButtonBehaviourNGUI));

@@ -46,6 +46,12 @@ public class PackPageTests
     public void AwayClosesARegularPackPageAsItsBackButtonDoesButLeavesMyImagesOpen()
     {
         GameRun.Start();
+        Back();
+        // At the menu's top the page clip has faded the Back Button out: a return closes nothing, and it cannot be tapped.
+        Assert.DoesNotContain("Package BACK", Logged(FrameLoop.Away));
+        Assert.DoesNotContain("Back Button *", GameRun.Screen);
+        GameRun.Click("Package JuicyFruits");
+        FrameLoop.Run(1f);
         Assert.Contains("Package BACK: JuicyFruits", Logged(FrameLoop.Away));
         Assert.DoesNotContain("Page_JuicyFruits", GameRun.Screen);
         GameRun.Click("Special Panel/Special Grid/Package MyImages");

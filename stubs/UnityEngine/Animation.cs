@@ -1,8 +1,10 @@
-// Stands in for Unity's legacy Animation: clips by name, AnimationState, AnimationEvents sent to the object.
+// Stands in for Unity's legacy Animation: clips by name, AnimationState, AnimationEvents sent to the object, float curves set on
+// a component's field.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine;
 
@@ -23,6 +25,7 @@ public class AnimationEvent
 public class AnimationClip : Object
 {
     private readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+    private readonly List<(string path, Type type, string field, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
     public float length { get; set; }
     public WrapMode wrapMode { get; set; }
     public AnimationEvent[] events
@@ -31,6 +34,18 @@ public class AnimationClip : Object
         set { eventList.Clear(); eventList.AddRange(value); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
     }
     public void AddEvent(AnimationEvent evt) { events = events.Concat(new[] { evt }).ToArray(); }
+    public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { curves.Add((relativePath, type, propertyName, curve)); }
+
+    // Sets each curve's value at time on its component of the object at its path under root.
+    internal void Sample(GameObject root, float time)
+    {
+        foreach (var c in curves)
+        {
+            Transform t = c.path == "" ? root.transform : root.transform.Find(c.path);
+            Component target = t != null ? t.gameObject.GetComponent(c.type) : null;
+            if (target) c.type.GetField(c.field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, c.curve.Evaluate(time));
+        }
+    }
 }
 
 [Serializable]
@@ -90,12 +105,14 @@ public sealed class Animation : Behaviour, IEnumerable
             bool loop = mode == WrapMode.Loop || mode == WrapMode.PingPong;
             if (s.speed >= 0f)
             {
+                s.clip.Sample(gameObject, Math.Min(to, len));
                 Fire(s, from, Math.Min(to, len));
                 if (to >= len) { if (loop && len > 0f) { s.time = to % len; Fire(s, -1f, s.time); } else End(s, len); }
                 else s.time = to;
             }
             else
             {
+                s.clip.Sample(gameObject, Math.Max(to, 0f));
                 Fire(s, Math.Max(to, 0f), from, true);
                 if (to <= 0f) { if (loop && len > 0f) s.time = len + to % len; else End(s, 0f); }
                 else s.time = to;
@@ -138,6 +155,9 @@ public struct Keyframe
 public class AnimationCurve
 {
     public Keyframe[] keys;
+
+    public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+        new AnimationCurve { keys = new[] { new Keyframe { time = timeStart, value = valueStart }, new Keyframe { time = timeEnd, value = valueEnd } } };
 
     public float Evaluate(float time)
     {
