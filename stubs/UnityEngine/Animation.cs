@@ -41,9 +41,9 @@ public class AnimationClip : Object
     {
         foreach (var c in curves)
         {
-            Transform t = c.path == "" ? root.transform : root.transform.Find(c.path);
+            Transform t = root.transform.Find(c.path);
             Component target = t != null ? t.gameObject.GetComponent(c.type) : null;
-            if (target) c.type.GetField(c.field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, c.curve.Evaluate(time));
+            if (target) c.type.GetField(c.field, BindingFlags.Public | BindingFlags.Instance).SetValue(target, c.curve.Evaluate(time));
         }
     }
 }
