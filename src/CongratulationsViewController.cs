@@ -211,13 +211,15 @@ public class CongratulationsViewController : ViewControllerBase
         NavigationController.PushViewControllerPopUp(new PopUpNoAdsViewController(
             () => 
             {
-                // Subscribed only when buying starts; the handler removes itself once the no-ads
-                // item arrives.
+                // Subscribed once when buying starts; the handler removes itself once the no-ads
+                // item arrives, and cancel removes it.
+                DLC.Purchases.StoreEventHandler.OnItemPurchased -= onItemPurchased;
                 DLC.Purchases.StoreEventHandler.OnItemPurchased += onItemPurchased;
                 StoreHelper.PurchaseConfirmed("puzzles.feature.noads");
             },
             () => 
             {
+                DLC.Purchases.StoreEventHandler.OnItemPurchased -= onItemPurchased;
                 NavigationController.PopViewController();
                 showNoAdsInfoPopUp();
             }

@@ -128,7 +128,7 @@ public sealed class EconomicsManager {
 
     private static int GetCoinsRewardForMode(int mode, bool rotation, int[] modes) {
         var score = _minimalImageCompletionReward;
-        var bonuses = rotation ? _difficultyBonus : _rotationBonus;
+        var bonuses = rotation ? _rotationBonus : _difficultyBonus;
         var modeBound = Mathf.Min(bonuses.Length, mode + 1);
 
         for (int i = 0; i < modeBound; i++) {

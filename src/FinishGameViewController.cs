@@ -114,6 +114,7 @@ public class FinishGameViewController : ViewControllerBase
         NavigationController.PushViewControllerPopUp(new PopUpNoAdsViewController(
             () =>
 			{
+				Purchases.StoreEventHandler.OnItemPurchased -= this.onItemPurchased;
 				Purchases.StoreEventHandler.OnItemPurchased += this.onItemPurchased;
 				StoreHelper.PurchaseConfirmed("puzzles.feature.noads");
 			},

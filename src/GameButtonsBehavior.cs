@@ -163,7 +163,7 @@ public class GameButtonsBehavior : MonoBehaviour
     {
         // Tapping the picture does the same thing as the visible button: continue or restart when
         // the rotation matches the save, otherwise a new game.
-        if (currentStatus == PictureStatusState.STARTED)
+        if (currentStatus == PictureStatusState.STARTED || currentStatus == PictureStatusState.RESTARTED)
         {
             if (RotationSlider.IsEqualWithSaved)
             {

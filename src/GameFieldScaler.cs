@@ -96,10 +96,10 @@ class GameFieldScaler : MonoBehaviour
 
         updateScale();
 
-        // Once zoomed out past 0.5, and only while shrinking, the view snaps toward the pointer;
-        // otherwise the current position is clamped again.
+        // Above the smallest size, and only while shrinking, the view moves smoothly toward the
+        // pointer; otherwise the current position is clamped again.
         if (gameCamera.orthographicSize > 0.5f && prevScale > newScale)
-            SetPos(mousePos);
+            SetPos(mousePosOnScale);
         else
             SetPos(_gameCameraTransform.localPosition);
 

@@ -36,6 +36,7 @@ public class MusicPlayer : MonoBehaviour
     private const string defaultAdultSong = "5-compressed.mp3";
 
     private AudioClip track;
+    private System.Collections.IEnumerator _loading;
     private PLAYER_DIRECTION direction = PLAYER_DIRECTION.RIGHT;
     private static int _currentAdultSong;
     public static int CurrentSong
@@ -208,8 +209,13 @@ public class MusicPlayer : MonoBehaviour
             isTrackDefault = true
         };
         string dirPath = System.IO.Path.Combine(Application.streamingAssetsPath, "Music");
-        // The bundled track sits at the root of StreamingAssets, not in the Music folder.
+        // The bundled track sits at the root of StreamingAssets, not in the Music folder. A plain
+        // path gets the file scheme the loader needs; Android's path already has its own.
         track0Info.LocalStoragePath = System.IO.Path.Combine(Application.streamingAssetsPath, track0Info.Filename);
+        if (!track0Info.LocalStoragePath.Contains("://"))
+        {
+            track0Info.LocalStoragePath = "file://" + track0Info.LocalStoragePath;
+        }
         AddTrackToPlayer(track0Info);
     }
 
@@ -241,9 +247,14 @@ public class MusicPlayer : MonoBehaviour
     private void PlayCurrentSong()
     {
         // This stops an earlier load that has not finished, so it cannot replace the clip
-        // requested now.
+        // requested now. A stopped load never leaves its using block, so its loader is disposed here.
         StopAllCoroutines();
-        StartCoroutine(_loadLocal(CurrentSong, true));
+        if (_loading != null)
+        {
+            ((IDisposable)_loading).Dispose();
+        }
+        _loading = _loadLocal(CurrentSong, true);
+        StartCoroutine(_loading);
     }
 
     public void Play(AudioClip track)
@@ -607,8 +618,8 @@ public class MusicPlayer : MonoBehaviour
             Soundtrack _track = new Soundtrack();
             foreach (var item in Content.Tracks)
             {
-                // The first track whose file name appears in the destination path is taken.
-                if (task.To.Contains(item.Value.FileName))
+                // The track whose file name is the destination's file name is taken.
+                if (System.IO.Path.GetFileName(task.To) == item.Value.FileName)
                 {
                     _index = int.Parse(item.Key);
                     _track = item.Value;

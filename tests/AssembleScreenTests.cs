@@ -180,6 +180,7 @@ public class AssembleScreenTests
         GameRun.Pinch("Field", 1.2f);                           // 40 px further apart
         game = GameObject.Find("GameCamera").transform;
         Assert.Equal(0.76f, game.GetComponent<Camera>().orthographicSize, 3);
+        Assert.InRange(game.localPosition.x, -0.2f, -0.05f);   // eased toward the left finger, not onto it
         float x = game.localPosition.x;
         GameRun.Drag("Field", 10f, 0f);
         Assert.Equal(x - 7.6f, game.localPosition.x, 2);

@@ -43,11 +43,20 @@ public class CompletionTests
         Puzzle solved = Puzzle.Instance;
         GameRun.Click("CONGRATULATIONS_VIEW/btnRestart");
         Assert.DoesNotContain("CONGRATULATIONS_VIEW", GameRun.Screen);
+        GameRun.Click("PopUpNoAdsView/btnBuy");                 // the market answers unpaid
         DeclineNoAds(true);
         Assert.NotSame(solved, Puzzle.Instance);
         Assert.Equal(0, GameState.GetIndex());
         Assert.DoesNotContain(Puzzle.Instance.Pieces, p => p.onField);
         Assert.True(Puzzle.Instance.IsGamePlaying);
+
+        // No-ads bought later does not run the declined screen's restart again.
+        Puzzle restarted = Puzzle.Instance;
+        Soomla.Store.SoomlaStore.SimulateMarketPurchaseSuccess = true;
+        try { DLC.Purchases.StoreEventHandler.StartPurchase("puzzles.feature.noads"); }
+        finally { Soomla.Store.SoomlaStore.SimulateMarketPurchaseSuccess = false; }
+        FrameLoop.Run(6);
+        Assert.Same(restarted, Puzzle.Instance);
     }
 
     [Fact]

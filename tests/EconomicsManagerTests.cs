@@ -23,7 +23,7 @@ public class EconomicsManagerTests
     public void RewardGrowsWithModeAndRotation()
     {
         Assert.Equal(20, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 0, false));
-        Assert.Equal(40, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 1, false));
+        Assert.Equal(39, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 1, false));
         Assert.Equal(79, EconomicsManager.GetClaimableCoinsRewardForMode("econ_reg", 0, 1, true));
         Assert.Equal(2, EconomicsManager.GetPiggyRewardForMode("econ_reg", 0, 1, true));
     }
@@ -39,10 +39,10 @@ public class EconomicsManagerTests
 
     // The picture's own pack decides, whatever set is active (a Started or Completed page holds other packs' pictures).
     [Theory]
-    [InlineData("econ_reg", "econ_day", 4, 40)]
-    [InlineData(Content.MY_IMAGES, Content.MY_IMAGES, 4, 40)]
-    [InlineData("econ_reg", "missing", 4, 40)]
-    [InlineData("econ_day", "econ_reg", 40, 1)]
+    [InlineData("econ_reg", "econ_day", 4, 39)]
+    [InlineData(Content.MY_IMAGES, Content.MY_IMAGES, 4, 39)]
+    [InlineData("econ_reg", "missing", 4, 39)]
+    [InlineData("econ_day", "econ_reg", 39, 1)]
     public void PiggyPicturesPayMinimalCoinsAndTheRewardIntoThePiggyBank(string activeSet, string alias, int coins, int piggy)
     {
         GameState.PictureSetAlias = activeSet;

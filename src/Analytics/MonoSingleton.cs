@@ -40,11 +40,10 @@ namespace Analytics
 
         protected virtual void OnDestroy()
         {
-            if (s_Instance)
+            if (s_Instance != this)
             {
-                // Runs for any subclass instance being destroyed, including a duplicate, and
-                // removes the shared instance too.
-                Destroy(s_Instance);
+                // A duplicate being destroyed leaves the shared instance alone.
+                return;
             }
 
             s_Instance = null;
