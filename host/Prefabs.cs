@@ -11,7 +11,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        const string Tips = "1 TIP_PIECES.2 TIP_CORNERS.3 TIP_MAGNET.";
+        const string Tips = "1 TIP_PIECES.\n2 TIP_CORNERS.\n3 TIP_MAGNET.\n";
         const string Language = @"TIP_PIECES=Start with the edge pieces.
 TIP_CORNERS=The corner filter shows only the corners.
 TIP_MAGNET=A magnet finds a piece for you.

@@ -43,11 +43,11 @@ public class FriendsListView : MonoBehaviour {
 	}
 
 	public void Dispose() {
-		// Destroys the rows but keeps them in the list; calling FillFriends again appends rather
-		// than replaces.
+		// Destroys the rows and empties the list, so FillFriends again numbers from 0.
 		foreach (FriendItem friend in friendsList) {
 			friend.Dispose();
 		}
+		friendsList.Clear();
 	}
 
 }

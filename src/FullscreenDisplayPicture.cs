@@ -78,7 +78,11 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
 
     private void OnDownload(DownloaderTask task)
     {
-        download();
+        // A failed download leaves the progress icon; there is no picture to show.
+        if (task.IsSuccesfull)
+        {
+            download();
+        }
     }
 
     private void download()

@@ -90,6 +90,10 @@ public class ImageBehavior : MonoBehaviour
         // Stopping coroutines first keeps a pending load from writing into _image after it is set
         // to null below.
         StopAllCoroutines();
+        if (CashedTexture != null)
+        {
+            Destroy(CashedTexture);
+        }
         CashedTexture = null;
         _image.mainTexture = null;
         _image = null;

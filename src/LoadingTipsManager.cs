@@ -30,13 +30,14 @@ public class LoadingTipsManager : MonoBehaviour
             tipsList = tipsFile.ToString().Split('.').ToList();
             for (int i = 0; i < tipsList.Count; i++)
             {
-                if (tipsList[i] != string.Empty)
+                if (tipsList[i].Trim() != string.Empty)
                 {
-                    tipsList[i] = tipsList[i].Remove(0, tipsList[i].IndexOf(" "));
+                    tipsList[i] = tipsList[i].Remove(0, Math.Max(tipsList[i].IndexOf(" "), 0));
                 }
                 else
                 {
                     tipsList.RemoveAt(i);
+                    i--;
                 }
             }
         }

@@ -94,9 +94,8 @@ public class LocalTextureRequest
         bool isURL = FileUtils.IsURL(PrefixedPath);
         if (isURL && needSaveTexture)
         {
-            // Creates only the first path segment as a folder, so a path nested deeper than one
-            // folder needs its parent folders to exist already.
-            string directoryPath = FileUtils.CombinePath(Location.Local, _path.Split('/')[0]);
+            // Creates every folder of the path.
+            string directoryPath = System.IO.Path.GetDirectoryName(LocalPath);
             if (!Directory.Exists(directoryPath))
             {
                 Directory.CreateDirectory(directoryPath);

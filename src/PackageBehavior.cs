@@ -90,12 +90,11 @@ public class PackageBehavior : MonoBehaviour, IHaveTexture
 
     void OnDestroy()
     {
-        // Setting the shared static actions to null drops the handlers of every other tile too,
-        // not only this one.
-        _UpdatePackageStatus = null;
-        _UpdateCost = null;
-        _PictureSetInfoUpdated = null;
-        _PackageClicked = null;
+        // Only this tile's handlers leave the shared static actions; the other tiles keep theirs.
+        _UpdatePackageStatus -= UpdatePackageStatus;
+        _UpdateCost -= UpdateCost;
+        _PictureSetInfoUpdated -= PictureSetInfoUpdated;
+        _PackageClicked -= PackageClicked;
 
         UIManager.OnCoverDownloaded -= CoverTextureReady;
 

@@ -459,6 +459,7 @@ public class PackageSelectorBuilder : MonoBehaviour
         DLC.Content.Instance.RemovePreCompiledContentFromInstance();
         List<DLC.StoreSection> sections = DLC.Content.Instance.StoreSections.Values.ToList();
         sections.Sort();
+        _setsCreated = 0;
 
         // чистим таблицу с секциями от секций ( оставшихся от предыдущей сессии )
         foreach (Transform item in sectionsContainer.transform)
@@ -586,8 +587,8 @@ public class PackageSelectorBuilder : MonoBehaviour
         {
             if (set != null && set.ShouldBeDisplayed)
             {
-                // The counter is never reset, so ids keep growing across rebuilds. A section pack
-                // could therefore reach 100, the MyImages id.
+                // The counter starts again at each build of the sections, so no section pack
+                // reaches 100, the MyImages id.
                 AddSetToRow(_setsCreated++, set, uiSection.itemsList);
             }
         }
@@ -809,9 +810,9 @@ public class PackageSelectorBuilder : MonoBehaviour
         GameObject showcasePageGO = GameObject.Find("Page_MyImages");
         ShowcasePageBehaviour showcasePage = showcasePageGO.GetComponent<ShowcasePageBehaviour>();
         GameObject puzzleContainer = GameObject.Find(showcasePageGO.name + "/Page Scroller/Page Scroller Content");
-        // The listener is set only while the gallery is empty. This method is called after the
-        // add, so the size is already at least 1 here.
-        if (DLC.Content.MyImages.Size < 1)
+        // The listener is set for the first image. This method is called after the add, so the
+        // size is 1 then.
+        if (DLC.Content.MyImages.Size <= 1)
         {
             showcasePage.SetListener(DLC.Content.MyImages.Size, uiManager.gameObject);
         }

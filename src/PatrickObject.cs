@@ -87,6 +87,7 @@ public class PatrickObject : MonoBehaviour
         // Rewinds the tweens so the next show starts from the start position.
         _tweenPatrickPosition.ResetToBeginning();
         _particleSystem.gameObject.SetActive(false);
+        _labelCoins.cachedGameObject.SetActive(false);
         _tweenCoinsPosition.ResetToBeginning();
 
         _animated = false;

@@ -42,19 +42,16 @@ public class RectTransformChanger : MonoBehaviour
     }
     
     /// <summary>
-    /// Runs only when no-ads is not bought, so the conditional below always chooses
-    /// bottomPositionWithAds.
+    /// With ads the bottom sits at bottomPositionWithAds; once no-ads is bought it sits at 0.14,
+    /// or 0 in scene 1.
     /// </summary>
     public void changePosition()
     {
         var isNoAdsPurchased = AdsManager.isNoAdsPurchased;
-        if (!isNoAdsPurchased)
-        {
-            ChangeBottomPositionWithADS();
-            IsAds = !isNoAdsPurchased;
-            changeOffsetMin(isNoAdsPurchased ?
-                (SceneManager.GetActiveScene().buildIndex != 1 ? 0.14f : 0) : bottomPositionWithAds);
-        }
+        ChangeBottomPositionWithADS();
+        IsAds = !isNoAdsPurchased;
+        changeOffsetMin(isNoAdsPurchased ?
+            (SceneManager.GetActiveScene().buildIndex != 1 ? 0.14f : 0) : bottomPositionWithAds);
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ public class ScrollHorizontalMovement : MonoBehaviour
     [SerializeField]
     private ImageBehavior imageBehavior;
     private UIDragScrollView _dragScrollView;
-    private static UIWidget _widget;
+    private UIWidget _widget;
     private bool isSizeChangeAfterPurchase = false;
     private readonly float _minTime = 0.2f;
     private int _height;

@@ -52,10 +52,13 @@ public class ScrollHorizontalSnap : MonoBehaviour
         GetCurrentCenter();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         StopAllCoroutines();
-        texturesManager.Dispose();
+        if (texturesManager != null)
+        {
+            texturesManager.Dispose();
+        }
         texturesManager = null;
     }
 

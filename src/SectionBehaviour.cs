@@ -73,6 +73,7 @@ public class SectionBehaviour : MonoBehaviour {
 				if (value) {
 					//re-parent the grid back to scrollview, changing it will automatically update grids player position
 					packageGrid.transform.SetParent(scroll.transform);
+					NGUITools.MarkParentAsChanged(packageGrid.gameObject);
 				} else {
 					//also reset it's local position for approperiate toggle animation
 					scroll.ResetPosition();

@@ -19,6 +19,13 @@ public class ShowcasePageBehaviour : PageBehaviour
         RepositionPackageGrid();
     }
 
+    // Disabling the page stops its coroutines, so their flags are cleared for the next call.
+    void OnDisable()
+    {
+        isRepositionActive = false;
+        isCorutineActive = false;
+    }
+
     public void RepositionPackageGrid()
     {
         if (!isRepositionActive)

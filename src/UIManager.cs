@@ -817,13 +817,15 @@ public class UIManager : MonoBehaviour
             }
         }
         // Any path without a reward, including a missing offer, hides the loading screen and shows
-        // the no-video dialog. ConfirmedOffer is then cleared in every case.
+        // the no-video dialog while the manager exists. ConfirmedOffer is then cleared in every case.
         if (!isVideoRewarded)
         {
             LoadingScreen.Instance.HideLoadingScreen();
-            Instance.CreateVideoFailedDialogBox();
+            if (Instance != null)
+                Instance.CreateVideoFailedDialogBox();
         }
-        Instance.ConfirmedOffer = null;
+        if (Instance != null)
+            Instance.ConfirmedOffer = null;
     }
 
     public void ShowInterceptorPanel(TradingItem tradingItem, List<StoreBanner> interceptors)
@@ -1002,8 +1004,12 @@ public class UIManager : MonoBehaviour
             // day.
             needMoveToEnd = true;
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            // A failed reopen still ends the loading and resets the flag, and says why.
+            Debug.Log("PageReopen " + localCode + " failed: " + e);
+            LoadingScreen.Instance.HideLoadingScreen();
+            needMoveToEnd = true;
         }
     }
 

@@ -34,12 +34,11 @@ public static class UnZip {
         zip.ExtractAll(exportLocation, ExtractExistingFileAction.OverwriteSilently);
       }
       isCompleted = true;
-      unpackCompleted();
     }
     catch {
       isCompleted = false;
-      unpackCompleted();
     }
+    unpackCompleted();
   }
 
   private static void unpackCompleted() {

@@ -90,6 +90,7 @@ public class AssembleScreenTests
         screen = GameRun.Screen;
         Assert.DoesNotContain("btnNoAds", screen);
         Assert.DoesNotContain("adsInfoLabel", screen);
+        Assert.Equal(0.14f, GameObject.Find("Ads Frame").GetComponent<UIWidget>().bottomAnchor.relative);   // the ads' room is given back
         Assert.True(Statistics.GetGameDuration() >= 300);       // the saved game goes on
         GameRun.Click("btnTimer");
         Assert.Contains("GAME_PAUSED_VIEW", GameRun.Screen);

@@ -76,18 +76,18 @@ public class LocalTextureRequestTests
     public void TextureFromTheServerIsSavedAndThenReadLocally()
     {
         string server = Directory.CreateTempSubdirectory("ltr_srv").FullName;
-        Directory.CreateDirectory(server + "/packs");
-        File.WriteAllBytes(server + "/packs/b.png", Png);
+        Directory.CreateDirectory(server + "/packs/p1");
+        File.WriteAllBytes(server + "/packs/p1/b.png", Png);
         Location.Server = "file://" + server;
         try
         {
-            var request = new LocalTextureRequest(new Owner(), "packs/b.png", Widget());
-            Assert.Equal("file://" + server + "/packs/b.png", request.PrefixedPath);
+            var request = new LocalTextureRequest(new Owner(), "packs/p1/b.png", Widget());
+            Assert.Equal("file://" + server + "/packs/p1/b.png", request.PrefixedPath);
             request.OnCompleted(new WWW(request.PrefixedPath));
-            Assert.Equal(Png, File.ReadAllBytes(Location.Local + "/packs/b.png"));
+            Assert.Equal(Png, File.ReadAllBytes(Location.Local + "/packs/p1/b.png"));
 
-            var again = new LocalTextureRequest(new Owner(), "packs/b.png", Widget());
-            Assert.Equal("file:///" + Location.Local + "/packs/b.png", again.PrefixedPath);
+            var again = new LocalTextureRequest(new Owner(), "packs/p1/b.png", Widget());
+            Assert.Equal("file:///" + Location.Local + "/packs/p1/b.png", again.PrefixedPath);
             Assert.Equal(Png, new WWW(again.PrefixedPath).bytes);
         }
         finally

@@ -41,6 +41,7 @@ public class MenuStartTests
         Assert.Contains("Package Gardens", screen);
         Assert.Contains("Name \"[b]MAIN\"", screen);
         Assert.DoesNotContain("LOADING_VIEW", screen);
+        Assert.Contains("Page_JuicyFruits", screen);
 
         // The server is back with a renamed section: coming back to the app fetches the expired content again.
         Directory.Move(Path.Combine(GameRun.Folder, "server"), server);
@@ -49,6 +50,14 @@ public class MenuStartTests
         FrameLoop.Away();
         FrameLoop.Run(2f);
         Assert.Contains("Name \"[b]TOP\"", GameRun.Screen);
+
+        // The rebuilt tiles still hear status changes: a pack bought with coins shows its download icon.
+        Soomla.Store.StoreInventory.GiveItem(DLC.Purchases.GoodOldPuzzlesStore.COIN_CURRENCY.ItemId, 500);
+        GameRun.Click("Package Gardens");
+        FrameLoop.Run(2);
+        GameRun.Click("Preview Options/Purchase");
+        FrameLoop.Run(3);
+        Assert.Contains("Download Icon", PurchaseTests.Part("Package Gardens"));
     }
 
     [Fact]

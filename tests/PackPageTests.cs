@@ -71,6 +71,9 @@ public class PackPageTests
         Assert.Contains("Pages/Page_JuicyFruits/Page Scroller/Page Scroller Content\n    Picture *\n      Image <0 1024x768>", screen);
         Assert.Contains("Image Options\n    New Game *", screen);
         Assert.IsType<ShowcasePageBehaviour>(UIManager.Instance.ActivePage);
+        Texture picture = GameObject.Find(Showcase + "Picture/Image").GetComponent<UITexture>().mainTexture;
+        Open("Flashes");
+        Assert.True(picture == null);                           // a closed showcase frees the pictures it loaded
     }
 
     [Fact]

@@ -21,6 +21,7 @@ namespace Game.UI
         List<Texture> cachedTextures;
         PictureSet pictureSet;
         
+        [SerializeField]
         private CoverLoader coverLoader;
         
         private bool _textureLoaded;

@@ -23,7 +23,9 @@ namespace Game.UI
                     DLC.ContentLoader.OnFetchCompleted += onContentFetched;
                     DLC.ContentLoader.Fetch(true);
                     UIManager.ShowLoadingWhileMonoDownloading();
-                } 
+                } else {
+                    runMenu();
+                }
             } else {
                 runMenu();
             }

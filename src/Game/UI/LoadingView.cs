@@ -91,6 +91,7 @@ namespace Game.UI
 			// Already showing with a tip: keep the current tip rather than swap it mid-load.
 			if (isViewVisible && !string.IsNullOrEmpty(tipsLabel.text))
 			{
+				CancelInvoke("HideView");
 				return;
 			}
 
