@@ -618,8 +618,8 @@ public class MusicPlayer : MonoBehaviour
             Soundtrack _track = new Soundtrack();
             foreach (var item in Content.Tracks)
             {
-                // The track whose file name is the destination's file name is taken.
-                if (System.IO.Path.GetFileName(task.To) == item.Value.FileName)
+                // The track whose local path is the destination is taken.
+                if (task.To == getTrackPath(item.Value.FileName))
                 {
                     _index = int.Parse(item.Key);
                     _track = item.Value;
