@@ -4,7 +4,7 @@ using DLC;
 using UnityEngine;
 using Xunit;
 
-// M5 Download a pack: the preview's Download button fetches and unpacks the archive and the page comes back as a showcase.
+// Download a pack: the preview's Download button fetches and unpacks the archive and the page comes back as a showcase.
 public class DownloadTests
 {
     static PictureSet Juicy { get { return Content.GetPictureSet("JuicyFruits"); } }

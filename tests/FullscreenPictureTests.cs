@@ -5,7 +5,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// M8 Full-screen picture: a tile of a paid pack's preview opens its picture full screen, downloading it first.
+// Full-screen picture: a tile of a paid pack's preview opens its picture full screen, downloading it first.
 public class FullscreenPictureTests
 {
     static void OpenPack(string alias)

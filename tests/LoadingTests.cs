@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// M15 Loading screen and loading view with a tip.
+// Loading screen and loading view with a tip.
 public class LoadingTests
 {
     static readonly string[] Tips = { "Start with the edge pieces.", "The corner filter shows only the corners.", "A magnet finds a piece for you." };

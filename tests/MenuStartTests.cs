@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// M1 Menu start, M20 Obsolete-app popup.
+// Menu start, obsolete-app popup.
 public class MenuStartTests
 {
     [Fact]

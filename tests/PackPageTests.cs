@@ -6,7 +6,7 @@ using Ionic.Zip;
 using UnityEngine;
 using Xunit;
 
-// M2 Open a pack, M3 Browse a showcase.
+// Open a pack, browse a showcase.
 public class PackPageTests
 {
     const string Options = "UI Root/Menu/Preview Options/";

@@ -5,7 +5,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// M6 Buy: offers, banners or the confirmation dialog; the market answers unpaid unless the test itself makes it
+// Buy: offers, banners or the confirmation dialog; the market answers unpaid unless the test itself makes it
 // succeed; coin-priced packs are paid from the balance; My Images past its free count asks for its purchase.
 public class PurchaseTests
 {

@@ -2,7 +2,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// M7 Restore purchases: the settings button restores, the menu's packs follow the store's balances, the label changes.
+// Restore purchases: the settings button restores, the menu's packs follow the store's balances, the label changes.
 public class RestoreTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// M9 Store sections and banners: expand and collapse, banner rotation, the full-screen offer and the bundle download screen.
+// Store sections and banners: expand and collapse, banner rotation, the full-screen offer and the bundle download screen.
 public class SectionsAndBannersTests
 {
     // The screen with each line trimmed and joined by '|', so lines read the same at any depth.

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// M4 Start a game.
+// Start a game.
 public class StartGameTests
 {
     const string Centred = "Page_JuicyFruits/Page Scroller/Page Scroller Content/Picture";

@@ -2,7 +2,7 @@ using DLC;
 using UnityEngine;
 using Xunit;
 
-// M13 Video offer: UNLOCK_ACTIVE_PICTURE_VUNGLE plays a rewarded video; with no ad the "no video ad" dialog shows;
+// Video offer: UNLOCK_ACTIVE_PICTURE_VUNGLE plays a rewarded video; with no ad the "no video ad" dialog shows;
 // a completed video (raised by the test on the Vungle stand-in) frees the picture and keeps the scroll position.
 public class VideoOfferTests
 {
