@@ -18,7 +18,7 @@ public class BannersSetManager : MonoBehaviour
         _grid = GetComponentInChildren<UIGrid>();
         _centerScroll = _grid.GetComponent<UICenterOnChild>();
 
-        _scroll.onMomentumMove += called;
+        _scroll.onMomentumMove += onMomentumMove;
         _centerScroll.onCenter += callbackOnCenterBanner;
 
         // Subscribes to a static event, so OnDestroy must unsubscribe or a destroyed manager would
@@ -27,7 +27,7 @@ public class BannersSetManager : MonoBehaviour
     }
 
 
-    void called()
+    void onMomentumMove()
     {
         IsCalled = true;
     }
@@ -68,9 +68,9 @@ public class BannersSetManager : MonoBehaviour
         // Every grid child must have a BannerBehaviour or this throws.
         foreach (Transform child in _grid.GetChildList())
         {
-            BannerBehaviour _banner = child.GetComponent<BannerBehaviour>();
+            BannerBehaviour banner = child.GetComponent<BannerBehaviour>();
 
-            _banner.SetEnableButton(object.Equals(_centerScroll.centeredObject, child.gameObject));
+            banner.SetEnableButton(object.Equals(_centerScroll.centeredObject, child.gameObject));
         }
     }
 
@@ -81,7 +81,7 @@ public class BannersSetManager : MonoBehaviour
 
     void OnDestroy()
     {
-        _scroll.onMomentumMove -= called;
+        _scroll.onMomentumMove -= onMomentumMove;
         _centerScroll.onCenter -= callbackOnCenterBanner;
 
         BannerBehaviour.LoadStop -= enableBanner;

@@ -334,9 +334,9 @@ public class PackageSelectorBuilder : MonoBehaviour
         PackageBehavior[] packages = uiManager.GetComponentsInChildren<PackageBehavior>();
         if (packages != null)
         {
-            foreach (var f in packages)
+            foreach (var package in packages)
             {
-                if (f.GetAlias.Equals(Alias))
+                if (package.GetAlias.Equals(Alias))
                 {
                     return true;
                 }
@@ -442,10 +442,10 @@ public class PackageSelectorBuilder : MonoBehaviour
     /// </summary>
     private void DestroySpecialPackages ()
     {
-        PackageBehavior[] saveNotComplited = packagesContainerSpecial.GetComponentsInChildren<PackageBehavior>();
-        for (int i = 0; i < saveNotComplited.Length; i++)
+        PackageBehavior[] specialPackages = packagesContainerSpecial.GetComponentsInChildren<PackageBehavior>();
+        for (int i = 0; i < specialPackages.Length; i++)
         {
-            DestroyImmediate(saveNotComplited[i].gameObject);
+            DestroyImmediate(specialPackages[i].gameObject);
         }
     }
 
@@ -626,7 +626,7 @@ public class PackageSelectorBuilder : MonoBehaviour
         PackageBehavior p = go.GetComponent<PackageBehavior>();
         if (id == MyImagesPackageId)
         {
-            p.GetComponent<PackageBehavior>().isPackageMyimages = true;
+            p.isPackageMyimages = true;
         }
 
         set.UpdateStatus();
@@ -723,8 +723,8 @@ public class PackageSelectorBuilder : MonoBehaviour
         for (int i = 0; i < pictureSet.AvailableSize; i++)
         {
             GameObject puzzle = PreviewImageGameobject(puzzleContainer, pictureSet.GetAvailablePicture(i), i + 1, pictureSet.HideLocked);
-            UIDragScrollView ddv = puzzle.AddComponent<UIDragScrollView>();
-            ddv.scrollView = scrollContainer;
+            UIDragScrollView dragScrollView = puzzle.AddComponent<UIDragScrollView>();
+            dragScrollView.scrollView = scrollContainer;
 
             if (pictureSet.IsPaid && pictureSet.CouldBePurchased && pictureSet.GetAvailablePicture(i).IsStrictlyFree && !pictureSet.SuppressStatusPaid)
             {

@@ -328,7 +328,6 @@ public class SectionBehaviour : MonoBehaviour {
                 _managerBannersSet.UpdateGrid();
                 changeIndexBanner();
                 _managerBannersSet.Next(bannersList[currentIndexBanner].transform);
-                index = Int32.MaxValue;
             }
         }
 	}

@@ -635,8 +635,8 @@ public class UIManager : MonoBehaviour
         set = Content.GetPictureSet(currentPicture.PictureSet.Alias);
         // A picture is playable if it is free, or its set is paid and can no longer be bought.
         // Otherwise the game buttons show LOCKED and the mode status and rotation are not read.
-        bool availableImpl = currentPicture.IsFree || (set.IsPaid && !set.CouldBePurchased);
-        if (availableImpl == false)
+        bool isPictureAvailable = currentPicture.IsFree || (set.IsPaid && !set.CouldBePurchased);
+        if (isPictureAvailable == false)
         {
             gameButtonsHelper.UpdateGameButtonsStatus(PictureStatusState.LOCKED);
         }
@@ -681,10 +681,10 @@ public class UIManager : MonoBehaviour
         {
             if (this.activePage != null && alias == this.activePage.code)
             {
-                DownloadIconBehaviour divider = this.GetComponentInChildren<DownloadIconBehaviour>();
-                if (divider != null)
+                DownloadIconBehaviour downloadIcon = this.GetComponentInChildren<DownloadIconBehaviour>();
+                if (downloadIcon != null)
                 {
-                    divider.LaunchDownloadIconAnimation();
+                    downloadIcon.LaunchDownloadIconAnimation();
                 }
                 if (DownloadButtonBehaviour._SetDownloadButtonState != null)
                 {
@@ -983,7 +983,6 @@ public class UIManager : MonoBehaviour
 
     private IEnumerator PageReopen(string code, bool needRebuild)
     {
-        string localCode = code;
         // Waits until the hide animation finishes and clears the lock through OnPageHidden.
         while (!this.PackageCanBeChanged)
         {
@@ -999,7 +998,7 @@ public class UIManager : MonoBehaviour
                 screen = this.activePage.gameObject.transform.GetChild(0).GetComponent<ScrollHorizontalSnap>().CurrentScreen;
                 DestroyActivePage();
             }
-            PackageWasClicked(localCode, false, needRebuild, screen);
+            PackageWasClicked(code, false, needRebuild, screen);
             // Set after the reopen so that only this rebuild skips the move to the image of the
             // day.
             needMoveToEnd = true;
@@ -1007,7 +1006,7 @@ public class UIManager : MonoBehaviour
         catch (Exception e)
         {
             // A failed reopen still ends the loading and resets the flag, and says why.
-            Debug.Log("PageReopen " + localCode + " failed: " + e);
+            Debug.Log("PageReopen " + code + " failed: " + e);
             LoadingScreen.Instance.HideLoadingScreen();
             needMoveToEnd = true;
         }
@@ -1160,12 +1159,12 @@ public class UIManager : MonoBehaviour
 
     public static void PrepareGrid(UIGrid grid, int fieldSize, Vector2 childSize, bool isNeedCheckAspect = false)
     {
-        const float currentAspect = 1.6f;
+        const float aspectThreshold = 1.6f;
         int perLine;
         Vector2 spacing;
         // Wider spacing is used when the aspect check is off or the camera aspect is above 1.6.
         // Only aspects of 1.6 or less get the narrower 20-unit spacing.
-        if (!isNeedCheckAspect || CameraHelper.getAspect() > currentAspect)
+        if (!isNeedCheckAspect || CameraHelper.getAspect() > aspectThreshold)
         {
             spacing = new Vector2(32, 30);
         }
