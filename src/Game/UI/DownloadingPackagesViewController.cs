@@ -136,9 +136,9 @@ namespace Game.UI
         {
             if (listDownloadPackages[currentPackage] != null)
             {
-                string bundleName = LanguageManager.Instance.GetTextValue("Images_Key");
+                string imagesText = LanguageManager.Instance.GetTextValue("Images_Key");
 			
-                downloadPackagesView.labelNameAndCountPackages.text = listDownloadPackages[currentPackage].TranslatedName + " (" + listDownloadPackages[currentPackage].Size.ToString() + " " + bundleName + ")";
+                downloadPackagesView.labelNameAndCountPackages.text = listDownloadPackages[currentPackage].TranslatedName + " (" + listDownloadPackages[currentPackage].Size.ToString() + " " + imagesText + ")";
 
                 // Sets already on disk are skipped, moving straight to the next one.
                 if (!listDownloadPackages[currentPackage].FilesFound)

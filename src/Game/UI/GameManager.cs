@@ -78,9 +78,9 @@ namespace Game.UI
 
         public static bool IsWillOpenNotRegularPackage {
             get {
-                var state = Content.GetPictureSet(GameState.PictureSetAlias);
-                return state.PictureSetType == PictureSetType.IMAGE_OF_THE_DAY ||
-                                state.PictureSetType == PictureSetType.MY_IMAGES;
+                var pictureSet = Content.GetPictureSet(GameState.PictureSetAlias);
+                return pictureSet.PictureSetType == PictureSetType.IMAGE_OF_THE_DAY ||
+                                pictureSet.PictureSetType == PictureSetType.MY_IMAGES;
             }
         }
 
@@ -171,10 +171,10 @@ namespace Game.UI
             {
                 var code = SettingsManager.GetString("package_code", string.Empty);
                 UnityEngine.Debug.Log("LAST CODE " + code);
-                var state = Content.GetPictureSet(code);
+                var pictureSet = Content.GetPictureSet(code);
 
-                if (code == string.Empty || state == null ||
-                    (state != null && (state.IsMyImages || state.IsImageOfTheDay)))  {
+                if (code == string.Empty || pictureSet == null ||
+                    (pictureSet != null && (pictureSet.IsMyImages || pictureSet.IsImageOfTheDay)))  {
                     SettingsManager.SetString("package_code", "JuicyFruits");             
                     return "JuicyFruits";
                 }

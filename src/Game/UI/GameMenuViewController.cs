@@ -46,7 +46,7 @@ namespace Game.UI
 			UIEventListener.Get(_gameMenuView.btnOverlay).onDrag = OnBtnOverlayDrag;
 			// The open-menu button lives outside this view, so its handler must be cleared on hide
 			// as well.
-			UIEventListener.Get(_btnOpenMenu).onClick = OnBtnCollapseClick;
+			UIEventListener.Get(_btnOpenMenu).onClick = OnBtnOpenMenuClick;
 			UIEventListener.Get(_gameMenuView.btnBack).onClick = OnBtnBackClick;
 			UIEventListener.Get(_gameMenuView.btnCornerPieces.gameObject).onClick = OnBtnCornerPiecesClick;
 
@@ -151,7 +151,7 @@ namespace Game.UI
 			Puzzle.Instance.FindPieces();
 		}
 
-		private void OnBtnCollapseClick(GameObject go)
+		private void OnBtnOpenMenuClick(GameObject go)
 		{
 			if (!_gameMenuView.tweenMenu.isActiveAndEnabled)
 			{

@@ -9,13 +9,13 @@ namespace Game.UI
 	/// </summary>
 	public class LoadingOverlayViewController : ViewControllerBase
 	{
-		private LoadingOverlayView patternView;
+		private LoadingOverlayView loadingOverlayView;
 		 
 		public LoadingOverlayViewController() : 
 			base(typeof(LoadingOverlayViewController))
 		{
 			viewObject = NGUITools.AddChild(m_uiRoot.gameObject, PrefabsManager.LoadPrefab(PrefabsManager.PREFABS_FEATURES.LOADING_OVERLAY_VIEW));
-			patternView	= viewObject.GetComponent<LoadingOverlayView>();
+			loadingOverlayView	= viewObject.GetComponent<LoadingOverlayView>();
 		}
 
 

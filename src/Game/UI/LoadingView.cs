@@ -156,20 +156,20 @@ namespace Game.UI
 			float fakeProgressStep = (loadingTimeout != 0) ? 1f / (Application.targetFrameRate * loadingTimeout) : 0.001f;
 
 			int loadingCount = (TexturesList != null) ? TexturesList.FindAll(item => (item.Visible() && !item.TextureLoaded())).Count : MonoSingleton<MonoDownloader>.Instance.TotalTasks;
-			int TotalTasks = loadingCount;
+			int remainingTasks = loadingCount;
 
 			// wait until pictures will in cache
-			float startTime = Time.time + loadingTimeout;
+			float deadline = Time.time + loadingTimeout;
 			// With nothing to wait for at start, the loop is skipped and the view simply hides
 			// after the delay.
-			while (TotalTasks > 0)
+			while (remainingTasks > 0)
 			{
-				TotalTasks = (TexturesList != null) ? TexturesList.FindAll (item => (item.Visible() && !item.TextureLoaded())).Count : MonoSingleton<MonoDownloader>.Instance.TotalTasks;
+				remainingTasks = (TexturesList != null) ? TexturesList.FindAll (item => (item.Visible() && !item.TextureLoaded())).Count : MonoSingleton<MonoDownloader>.Instance.TotalTasks;
 
 				// A timeout of 0 means wait without limit. On timeout the callback runs only if
 				// the view is still visible, and all coroutines stop, so the delayed hide never
 				// happens here.
-				if (loadingTimeout != 0 && Time.time > startTime)
+				if (loadingTimeout != 0 && Time.time > deadline)
 				{
 					if (callback != null && isViewVisible)
 					{
@@ -182,7 +182,7 @@ namespace Game.UI
 
 				// Real progress is the share of finished tasks, plus a fake part that grows only
 				// while the real value stalls.
-				float progress = fakeProgress + (float)(loadingCount - TotalTasks) / loadingCount;
+				float progress = fakeProgress + (float)(loadingCount - remainingTasks) / loadingCount;
 				// check is equal
 				if (Mathf.Approximately(GetProgress(), progress))
 				{

@@ -1,7 +1,6 @@
 using Store.Utils;
 using UnityEngine;
 using Assets.Scripts.Shared.Engine.UI;
-using Soomla.Store;
 
 namespace Game.UI
 {
@@ -28,8 +27,8 @@ namespace Game.UI
 			{
 				// Integer division gives only whole magnets, for example 95 coins at a cost of 10
 				// gives 9, capped at 20.
-				int dstCount = StoreHelper.GetCurrencyCoinsCount()/StoreHelper.MagnetCost;
-				return dstCount<20? dstCount:20;
+				int affordableCount = StoreHelper.GetCurrencyCoinsCount()/StoreHelper.MagnetCost;
+				return affordableCount<Constants.MAX_MAGNET_SLIDER_STEPS? affordableCount:Constants.MAX_MAGNET_SLIDER_STEPS;
 			}
 		}
 		
@@ -97,7 +96,6 @@ namespace Game.UI
 
 		private void OnSliderValueChanged()
 		{
-			var magnetItem = StoreInfo.GetItemByItemId("puzzle.powerups.magnet") as VirtualGood;
 			// Cost shown is the count times the unit cost, for example 5 × 10 = 50 coins.
 			MagnetsCount = SliderValue;
 			magnetView.MagnetCountLabel.text 	= MagnetsCount.ToString();
