@@ -316,7 +316,7 @@ public static class Constants
 			{
 				if(ScreenSizeHelper.IsWideScreen)
 				{
-					return 0.5f;
+					return IPHONE_NEW_CENTER_VALUE;
 				}
 				else
 				{
@@ -327,7 +327,7 @@ public static class Constants
 			{
 				if(ScreenSizeHelper.IsWideScreen)
 				{
-					return 0.5f;
+					return TABLET_CENTER_VALUE;
 				}
 				else
 				{
@@ -349,7 +349,7 @@ public static class Constants
 			{
 				if(ScreenSizeHelper.IsWideScreen)
 				{
-					return 0.6f;
+					return IPHONE_NEW_HALF_CENTER_VALUE;
 				}
 				else
 				{
@@ -360,7 +360,7 @@ public static class Constants
 			{
 				if(ScreenSizeHelper.IsWideScreen)
 				{
-					return 0.6f;
+					return TABLET_HALF_CENTER_VALUE;
 				}
 				else
 				{
@@ -381,7 +381,7 @@ public static class Constants
 			{
 				if(ScreenSizeHelper.IsWideScreen)
 				{
-					return 0.7f;
+					return IPHONE_NEW_QUARTER_CENTER_VALUE;
 				}
 				else
 				{
@@ -392,7 +392,7 @@ public static class Constants
 			{
 				if(ScreenSizeHelper.IsWideScreen)
 				{
-					return 0.7f;
+					return TABLET_QUARTER_CENTER_VALUE;
 				}
 				else
 				{
@@ -406,10 +406,6 @@ public static class Constants
 	public const float IPHONE_OLD_HALF_CENTER_VALUE = 0.45f;
 	public const float IPHONE_OLD_QUARTER_CENTER_VALUE = 0.67f;
 
-	/// <summary>
-	/// These equal the literals used for wide screens in the properties above, so a change here
-	/// alone does not reach those branches.
-	/// </summary>
 	public const float IPHONE_NEW_CENTER_VALUE = 0.5f;
 	public const float IPHONE_NEW_HALF_CENTER_VALUE = 0.6f;
 	public const float IPHONE_NEW_QUARTER_CENTER_VALUE = 0.7f;

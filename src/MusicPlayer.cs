@@ -208,7 +208,6 @@ public class MusicPlayer : MonoBehaviour
             id = 0,
             isTrackDefault = true
         };
-        string dirPath = System.IO.Path.Combine(Application.streamingAssetsPath, "Music");
         // The bundled track sits at the root of StreamingAssets, not in the Music folder. A plain
         // path gets the file scheme the loader needs; Android's path already has its own.
         track0Info.LocalStoragePath = System.IO.Path.Combine(Application.streamingAssetsPath, track0Info.Filename);
@@ -355,7 +354,7 @@ public class MusicPlayer : MonoBehaviour
         // would stay silent, so the first-run default of 0.3 is restored.
         if (!Source.mute && MusicVolume == 0)
         {
-            MusicVolume = 0.3f;
+            MusicVolume = Constants.DEFAULT_VOLUME_MUSIC;
         }
     }
 
@@ -437,7 +436,7 @@ public class MusicPlayer : MonoBehaviour
             if (!SettingsManager.HasKey(SettingsManager.volumeMusic))
             {
                 // The first read stores the default 0.3.
-                SettingsManager.SetFloat(SettingsManager.volumeMusic, 0.3f);
+                SettingsManager.SetFloat(SettingsManager.volumeMusic, Constants.DEFAULT_VOLUME_MUSIC);
             }
             // While muted, the stored volume is overwritten with 0, so the earlier level is lost.
             if(SettingsManager.GetBoolean(SettingsManager.isMusicMuted))
@@ -461,7 +460,7 @@ public class MusicPlayer : MonoBehaviour
             if (!SettingsManager.HasKey(SettingsManager.volumeSound))
             {
                 // The first read stores the default 1.0.
-                SettingsManager.SetFloat(SettingsManager.volumeSound, 1.0f);
+                SettingsManager.SetFloat(SettingsManager.volumeSound, Constants.DEFAULT_VOLUME_SOUND);
             }
 
             return SettingsManager.GetFloat(SettingsManager.volumeSound);
@@ -607,7 +606,7 @@ public class MusicPlayer : MonoBehaviour
     private string getTrackPath(string trackName)
     {
         string dirPath = System.IO.Path.Combine(Application.persistentDataPath, "Music");
-        return dirPath = System.IO.Path.Combine(dirPath, trackName);
+        return System.IO.Path.Combine(dirPath, trackName);
     }
 
     private void OnDownloadCompleted(DownloaderTask task)

@@ -33,10 +33,10 @@ namespace DLC{
 		/// </summary>
 		public Background(JSONNode node)
 		{
-			this.Name = (string)node["name"];
-			this.FileName = (string)node["filename"];
-			this.Url = (string)node["url_location"];
-			this.CoverUrl = (string)node["cover_url_location"];
+			this.Name = node["name"];
+			this.FileName = node["filename"];
+			this.Url = node["url_location"];
+			this.CoverUrl = node["cover_url_location"];
 			this.Version = node["version"].AsInt;
 		}
 		public bool UpdateCover{
