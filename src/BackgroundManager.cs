@@ -9,9 +9,8 @@ public static class BackgroundManager
 {
     public static void Init()
     {
-        foreach (Background background in Content.Instance.Backgrounds)
+        foreach (Background item in Content.Instance.Backgrounds)
         {
-            Background item = background;
             if (!item.isCoverAvailable || item.UpdateCover)
             {
                 MonoDownloader.Instance.StartDownload(item.ExternalCoverPath, item.LocalCoverPath, delegate(DownloaderTask task)

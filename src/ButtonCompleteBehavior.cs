@@ -12,9 +12,8 @@ public class ButtonCompleteBehavior : MonoBehaviour
         
         var toggle = GetComponent<UIToggle>();
 
-        var temp = toggle.value;
         // Inverts the toggle's starting value once.
-        toggle.value = temp = !temp;
+        toggle.value = !toggle.value;
     }
 
     /// <summary>

@@ -71,7 +71,6 @@ public class DragPreview : MonoBehaviour {
 
     void _dragTo(Vector3 pointMouse)
     {
-        Vector3 Position = pointMouse + Offset;
-        WindowDrag.transform.position = Position;
+        WindowDrag.transform.position = pointMouse + Offset;
     }
 }

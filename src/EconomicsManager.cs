@@ -56,7 +56,7 @@ public sealed class EconomicsManager {
         _rewardMultiplier = new float[31];
 
         for (int i = 0; i < _rewardMultiplier.Length; i++) {
-            var v = (float)(i + 1.0f);
+            var v = i + 1.0f;
             _rewardMultiplier[i] = Mathf.Max((1.0f - Mathf.Log(v, 30.0f)) / 2.0f, 0);
         }
     }
@@ -190,9 +190,9 @@ public sealed class EconomicsManager {
     private static int haussIntRange(int min, int max, int median) {
         float result = max + 1;
         while (result > max || result < min) {
-            var tmp = getHaussFloat(_defaultSteepRate);
+            var sample = getHaussFloat(_defaultSteepRate);
             var range = System.Math.Max(Mathf.Abs(median - min), Mathf.Abs(max - median)) * 2;
-            result = (tmp - 0.5f) * range + median;
+            result = (sample - 0.5f) * range + median;
         }
 
         return Mathf.CeilToInt(result);

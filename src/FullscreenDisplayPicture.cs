@@ -22,7 +22,7 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
     private int _index;
     private string _path = string.Empty;
     private DownloaderTask _currentTask = null;
-    private bool _isDownloaded;
+    private bool _isDownloading;
     private int _heightMin;
     /// <summary>
     /// Upper zoom limit for the image height in widget units.
@@ -52,23 +52,23 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
         _heightMin = (int)(Border.height * _persentOfBorder);
         Image.height = _heightMin;
         _startPosition = Image.transform.position;
-        string signPath = Content.GetActivePictureSet().GetAvailablePicture(index).ExternalTexturePath;
+        string externalPath = Content.GetActivePictureSet().GetAvailablePicture(index).ExternalTexturePath;
         string downloadPath = Content.GetActivePictureSet().GetAvailablePicture(index).TexturePath;
 
         // Three cases: no file and no task starts a download, a running task is joined, and an
         // existing file is loaded at once.
-        if (!File.Exists(downloadPath) && !Analytics.MonoSingleton<MonoDownloader>.Instance.HasTask(signPath))
+        if (!File.Exists(downloadPath) && !Analytics.MonoSingleton<MonoDownloader>.Instance.HasTask(externalPath))
         {
-            Analytics.MonoSingleton<MonoDownloader>.Instance.StartDownload(signPath, downloadPath, OnDownload);
-            _currentTask = Analytics.MonoSingleton<MonoDownloader>.Instance.GetTask(signPath);
+            Analytics.MonoSingleton<MonoDownloader>.Instance.StartDownload(externalPath, downloadPath, OnDownload);
+            _currentTask = Analytics.MonoSingleton<MonoDownloader>.Instance.GetTask(externalPath);
             // Here the flag means a download is in progress, so Update shows its progress.
-            _isDownloaded = true;
+            _isDownloading = true;
         }
-        else if (Analytics.MonoSingleton<MonoDownloader>.Instance.HasTask(signPath))
+        else if (Analytics.MonoSingleton<MonoDownloader>.Instance.HasTask(externalPath))
         {
-            _currentTask = Analytics.MonoSingleton<MonoDownloader>.Instance.GetTask(signPath);
+            _currentTask = Analytics.MonoSingleton<MonoDownloader>.Instance.GetTask(externalPath);
             _currentTask.taskFinishedSucsess += OnDownload;
-            _isDownloaded = true;
+            _isDownloading = true;
         }
         else
         {
@@ -93,7 +93,7 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
         LocalTextureLoader.RequestTexture(this, _path, Image);
         // Clearing the flag stops progress polling, and the download icon is replaced by the
         // picture panel.
-        _isDownloaded = false;
+        _isDownloading = false;
         IconDownload.parent.gameObject.SetActive(false);
         PanelForPicture.transform.parent.gameObject.SetActive(true);
     }
@@ -107,7 +107,7 @@ public class FullscreenDisplayPicture : MonoBehaviour, IHaveTexture
 
     void Update()
     {
-        if (_isDownloaded)
+        if (_isDownloading)
         {
             // The fill tracks the task, so _currentTask must be set whenever the flag is true.
             IconDownload.fillAmount = _currentTask.Progress;

@@ -69,8 +69,7 @@ class GameFieldScaler : MonoBehaviour
     private void OnDrag(GameObject sender, Vector2 vector)
     {
         if (Input.touchCount > 1 || isScaled) return;
-        var t = _gameCameraTransform;
-        SetPos(t.localPosition += new Vector3(-vector.x, -vector.y, 0)
+        SetPos(_gameCameraTransform.localPosition += new Vector3(-vector.x, -vector.y, 0)
                                   * gameCamera.orthographicSize * DragSpeed);
     }
 

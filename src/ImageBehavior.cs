@@ -182,8 +182,7 @@ public class ImageBehavior : MonoBehaviour
             var set = Content.GetPictureSet(Content.LastUsed.PictureSetAlias);
             // Adds 1 to the position in the available pictures, so ImageId is compared as a
             // 1-based number; position 4 gives 5.
-            int index = set.GetPictureIndexInAvailables(lastUsed.IndexInPictureSet) + 1;
-            return index;
+            return set.GetPictureIndexInAvailables(lastUsed.IndexInPictureSet) + 1;
         }
 
         // With no last used picture, or one from another pack, the window centres on 1, so only

@@ -59,14 +59,13 @@ public class InterceptorBehaviour : MonoBehaviour
 		int counter = 0;
 		foreach(DLC.StoreBanner b in banners)
 		{
-			GameObject _bannerElement = bannerPrefab;
 			// Banners and offers share one container, and each child is named by index, e.g. "0
 			// Intercept", "1 Intercept".
-			GameObject bannerContainer = NGUITools.AddChild(_bannerContainer.gameObject, _bannerElement);
-			bannerContainer.name = counter + " Intercept";
+			GameObject bannerObject = NGUITools.AddChild(_bannerContainer.gameObject, bannerPrefab);
+			bannerObject.name = counter + " Intercept";
 			counter++;
 			
-			InterceptorBannerBehaviour bannerBehaviour = bannerContainer.GetComponent<InterceptorBannerBehaviour>();
+			InterceptorBannerBehaviour bannerBehaviour = bannerObject.GetComponent<InterceptorBannerBehaviour>();
 			bannerBehaviour.SetBannerProperties(b);
 		}
 		
@@ -87,12 +86,11 @@ public class InterceptorBehaviour : MonoBehaviour
 		int counter = 0;
 		foreach(DLC.StoreOffer o in offers)
 		{
-			GameObject _offerElement = offerPrefab;
-			GameObject offerContainer = NGUITools.AddChild(_bannerContainer.gameObject, _offerElement);
-			offerContainer.name = counter + " Intercept";
+			GameObject offerObject = NGUITools.AddChild(_bannerContainer.gameObject, offerPrefab);
+			offerObject.name = counter + " Intercept";
 			counter++;
 			
-			OfferBehaviour offerBehaviour = offerContainer.GetComponent<OfferBehaviour>();
+			OfferBehaviour offerBehaviour = offerObject.GetComponent<OfferBehaviour>();
 			offerBehaviour.SetOfferProperties(o);
 		}
 

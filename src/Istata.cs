@@ -54,7 +54,6 @@ public class Istata : MonoBehaviour
     	AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
     	// The running Android activity is read from UnityPlayer's static field for the native
     	// call.
-    	AndroidJavaObject activty = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-    	return activty;
+    	return playerClass.GetStatic<AndroidJavaObject>("currentActivity");
     }
 }

@@ -29,11 +29,11 @@ public class LocalTextureRequest
         _color = color;
         if (hidden)
         {
-            foreach (var UITexture in _victims)
+            foreach (var texture in _victims)
             {
                 try
                 {
-                    UITexture.color = Color.clear;
+                    texture.color = Color.clear;
                 }
                 catch
                 {
@@ -190,7 +190,6 @@ public class LocalTextureRequest
             _authors.Remove(removeAuthors[0]);
             removeAuthors.Remove(removeAuthors[0]);
         }
-        removeAuthors = null;
     }
   
     public void Dispose()
