@@ -251,17 +251,17 @@ public class PackageBehavior : MonoBehaviour, IHaveTexture
             // the callback is skipped.
             if (this != null && packageCoverImage != null && _ribbonImage != null && victims != null)
             {
-                Texture T = LocalTextureLoader.GetTextureFromVictims(victims, packageCoverImage);
-                if (T != null)
+                Texture coverTexture = LocalTextureLoader.GetTextureFromVictims(victims, packageCoverImage);
+                if (coverTexture != null)
                 {
-                    CashedCoverTexture = T;
+                    CashedCoverTexture = coverTexture;
                 }
 
-                Texture R = LocalTextureLoader.GetTextureFromVictims(victims, _ribbonImage);
+                Texture ribbonTexture = LocalTextureLoader.GetTextureFromVictims(victims, _ribbonImage);
 
-                if (R != null)
+                if (ribbonTexture != null)
                 {
-                    CashedRibbonTexture = R;
+                    CashedRibbonTexture = ribbonTexture;
                 }
 
                 foreach (UITexture uiTexture in victims)

@@ -39,7 +39,7 @@ public class PiecesFilter : MonoBehaviour {
 		Draggable[] pieces = puzzle.containerFilter.GetComponentsInChildren<Draggable>();
 		foreach (Draggable draggable in pieces) {
 			if(!draggable.puzzlePiece.ContainerLocked){
-				draggable.puzzlePiece.putToContainer(1, true);	
+				draggable.puzzlePiece.putToContainer(PuzzlePiece.SCROLLER, true);	
 				draggable.UpdateScrollView();
 			}
 		}
@@ -53,7 +53,7 @@ public class PiecesFilter : MonoBehaviour {
 		foreach (Draggable draggable in pieces) {
 			// Locked pieces leave the tray too, even border ones.
 			if( !draggable.puzzlePiece.isBorderPiece() || draggable.puzzlePiece.ContainerLocked){
-				draggable.puzzlePiece.putToContainer(2, true);
+				draggable.puzzlePiece.putToContainer(PuzzlePiece.FILTER, true);
 			}
 		}
 		if(pieces.Length > 0) pieces[0].puzzlePiece.puzzle.shuffleMembers();

@@ -35,12 +35,12 @@ public class PreviewPageHelper: IDisposable {
 
 	private void DisablePreviewButton()
 	{
-		var AlwaysVisible = true;
+		var isVisible = true;
 		if (DLC.Content.GetActivePictureSet().AvailableSize <= 1)
 		{
-			AlwaysVisible = false;
+			isVisible = false;
 		}
-		UIManager.Instance.PreviewButton.Active(AlwaysVisible);
+		UIManager.Instance.PreviewButton.Active(isVisible);
 	}
 
 	public void UpdatePreviewPage()
@@ -133,7 +133,7 @@ public class PreviewPageHelper: IDisposable {
 	{
 		if (previewPage != null && ShowcasePage != null)
 		{
-			previewPage.gameObject.GetComponent<PreviewPageBehaviour>().destroyPreviewPage();
+			previewPage.GetComponent<PreviewPageBehaviour>().destroyPreviewPage();
 		}
 	}
 	protected virtual void Dispose(bool disposing) {

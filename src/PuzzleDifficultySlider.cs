@@ -88,8 +88,8 @@ public class PuzzleDifficultySlider : MonoBehaviour {
 	void DisableMToggleText(int position) {
 		for (int i = 0; i < mToggle.Length; i++) {
 			// Each toggle's first child holds the highlight that fades in for the selected mode.
-			AnimatedAlpha aa = ((mToggle[i].transform).GetChild(0)).GetComponent <AnimatedAlpha>();
-			aa.alpha = (i == position) ? 1 : 0;
+			AnimatedAlpha highlight = ((mToggle[i].transform).GetChild(0)).GetComponent <AnimatedAlpha>();
+			highlight.alpha = (i == position) ? 1 : 0;
             
 			UILabel label = ((mToggle[i].transform)).GetComponent<UILabel>();
             label.fontSize = (i == position) ? 0 : DEFAULT_FONT_SIZE;
@@ -113,8 +113,8 @@ public class PuzzleDifficultySlider : MonoBehaviour {
 
 	private DLC.PictureStatusState getActiveStatus(int mode){
 		// Status comes from the picture at GameState.GetIndex in the active set.
-		var puzzle = DLC.Content.GetActivePictureSet().GetAvailablePicture(GameState.GetIndex());
-		return puzzle.GetStatus(mode);
+		var picture = DLC.Content.GetActivePictureSet().GetAvailablePicture(GameState.GetIndex());
+		return picture.GetStatus(mode);
 	}
 
 
